@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DestroyPrefabScript : MonoBehaviour {
+
+	/// <summary>
+	/// destroy prefab
+	/// </summary>
+	public void DestoryPrefab() {
+		Destroy(this.gameObject);
+	}
+
+}
