@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.iOS;
 using System;
 using System.Collections;
 using System.IO;

@@ -7,8 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
 using DG.Tweening;
-using TUIOsharp;
-using HOGE;
 
 /// <summary>
 /// イベント管理.
@@ -725,6 +723,9 @@ public class EventManager : MonoBehaviour
 		}
 		else if (define.EVE_DISPLAY_MENU.Equals (kind)) {
 			DisplayMenu ();
+		}
+		else if (define.EVE_ENDING.Equals (kind)) {
+			Ending ();
 		}
 		else if (define.EVE_SPECIAL_EVENT.Equals (kind)) {
 			if (eventDic [eventNo].content.Equals ("CheckBook")) {

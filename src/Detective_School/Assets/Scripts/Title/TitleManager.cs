@@ -1,10 +1,8 @@
 using UnityEngine;
 using DG.Tweening;
 using UniRx;
-using GhostData;
 using UnityEngine.UI;
 using System;
-using ImageFlickConstant;
 
 public class TitleManager : MonoBehaviour
 {

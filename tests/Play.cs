@@ -1,0 +1,52 @@
+// Test helpers: drive the game as the example host does — load a scene through the engine
+// stand-in, send a button's message, step simulated time, read what the player sees or hears.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+public static class Play {
+	static IDisposable server;
+
+	/// <summary>A fresh engine with its own save folder, at the given scene.</summary>
+	public static void Boot (string scene, string saveDir = null) {
+		if (server == null) {
+			try { server = Server.Start (18080); } catch (Exception) { server = new MemoryStream (); }	// already served here
+		}
+		Engine.Reset ();
+		Application.persistentDataPath = saveDir ?? Path.Combine (Path.GetTempPath (), "sakura-tests", Guid.NewGuid ().ToString ("N"));
+		SceneManager.LoadScene (scene);
+		Engine.Run (1f);
+	}
+
+	/// <summary>The game scene at a scene key, entered as Continue and the stage select enter it.</summary>
+	public static void Enter (string sceneKey) {
+		if (GameData.Instance == null) Boot ("Black");
+		GameData.Instance.SceneString = sceneKey;
+		GlobalObject.LoadLevelWithString (define.SceneNameGame, define.SceneOptGame);
+		Engine.Run (2f);
+	}
+
+	public static GameObject Find (string path) {
+		GameObject go = GameObject.Find (path);
+		Assert.True (go != null, "no object " + path);
+		return go;
+	}
+
+	public static void Send (string path, string method, object arg = null, float wait = 0.5f) {
+		if (arg == null) Find (path).SendMessage (method); else Find (path).SendMessage (method, arg);
+		Engine.Run (wait);
+	}
+
+	public static string Text (string path) {
+		return Find (path).GetComponent<Text> ().text;
+	}
+
+	public static bool Has (string record) {
+		return Engine.Records.Contains (record);
+	}
+}
