@@ -15,7 +15,8 @@ public static class Play {
 	/// <summary>A fresh engine with its own save folder, at the given scene.</summary>
 	public static void Boot (string scene, string saveDir = null) {
 		if (server == null) {
-			try { server = Server.Start (18080); } catch (Exception) { server = new MemoryStream (); }	// already served here
+			int port = new Uri (Resources.Load<TextAsset> ("Settings/ServerUrl").text.Trim ()).Port;	// the game's setting
+			try { server = Server.Start (port); } catch (Exception) { server = new MemoryStream (); }	// already served here
 		}
 		Engine.Reset ();
 		Application.persistentDataPath = saveDir ?? Path.Combine (Path.GetTempPath (), "sakura-tests", Guid.NewGuid ().ToString ("N"));
@@ -29,6 +30,20 @@ public static class Play {
 		GameData.Instance.SceneString = sceneKey;
 		GlobalObject.LoadLevelWithString (define.SceneNameGame, define.SceneOptGame);
 		Engine.Run (2f);
+	}
+
+	/// <summary>A fresh game with these flags set, in the game scene at a scene key.</summary>
+	public static void At (string sceneKey, params string[] flags) {
+		Boot ("Black");
+		foreach (string f in flags) GameData.Instance.SetEventFlg (f);
+		Engine.Records.Clear ();
+		Enter (sceneKey);
+	}
+
+	/// <summary>A tap on a touch object, as the host's tap.</summary>
+	public static void Tap (string path, float wait = 1f) {
+		Find (path).GetComponent<TouchScript.Gestures.TapGesture> ().Tap ();
+		Engine.Run (wait);
 	}
 
 	public static GameObject Find (string path) {

@@ -106,7 +106,7 @@ namespace UnityEngine {
 			else if (type != null && type != typeof (Object) && !IsArt (type))
 				return null;
 			else
-				return Cached (f + "|" + name + "|" + type, () => Placeholder (type, name, e));
+				return Cached (f + "|" + type, () => Placeholder (type, Path.GetFileNameWithoutExtension (f), e));	// Unity names an asset after its file
 			return type == null || type.IsInstanceOfType (o) ? o : null;
 		}
 

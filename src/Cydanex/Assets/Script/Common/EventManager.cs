@@ -1013,7 +1013,7 @@ public class EventManager : MonoBehaviour
 
 		//自動で表示を消す
 		Observable.Timer (TimeSpan.FromSeconds (define.DisplayTextSec)).Subscribe (_ => {
-			if(null != ItemObj){
+			if(null != ItemObj && ItemObj.activeSelf){
 				ItemObj.SetActive(false);
 				AdvanceEvent ();
 			}

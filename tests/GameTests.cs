@@ -1,0 +1,389 @@
+// Jobs 11-20: the game scene (Black) as EventManager, UIManager and the popups join it.
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GameTests {
+	static GameData Data => GameData.Instance;
+
+	static bool On (string touch) => Play.Find ("PanoramaView/" + touch).GetComponent<BoxCollider> ().enabled;
+	static bool Shown (string path) => GameObject.Find (path) != null;
+	static void Event (string key, float wait = 1f) {
+		Play.Send ("Manager", "SetEvent", key, 0f);
+		Play.Send ("Manager", "StartEvent", null, wait);
+	}
+
+	static bool WaitFor (Func<bool> done) {
+		DateTime end = DateTime.Now.AddSeconds (5);
+		while (!done () && DateTime.Now < end) Engine.Run (0.1f);
+		return done ();
+	}
+
+	// job 11
+	[Fact]
+	public void EnteringASceneSetsViewSoundTouchObjectsRoomNameFirstEventHeaderAndItemIcon () {
+		Play.Boot ("Black");
+		Data.SetItemFlg ("item_ruler");
+		Data.SetItem = "item_ruler";
+		Engine.Records.Clear ();
+		Play.Enter ("SCENE_LIBRARY_4DAY_NIGHT_SEACH");
+		Color tint;
+		ColorUtility.TryParseHtmlString ("#6070A0", out tint);
+		Assert.Equal ("2_3", Play.Find ("PanoramaView/Sphere/polygon_2").GetComponent<Renderer> ().material.mainTexture.name.Split ('/').Last ());
+		Assert.Equal ("5_3", Play.Find ("PanoramaView/InSphere/polygon_5").GetComponent<Renderer> ().material.mainTexture.name.Split ('/').Last ());
+		Assert.Equal (90.0, Play.Find ("CameraObject").transform.eulerAngles.y, 2);
+		Assert.Equal (tint, Play.Find ("PanoramaView/ColorSphere").GetComponent<Renderer> ().material.color);
+		Assert.Equal (tint, Play.Find ("EventCanvas/Image").GetComponent<Image> ().color);
+		Assert.False (Play.Find ("EventCanvas/Image").GetComponent<Image> ().enabled);
+		Assert.True (Play.Has ("bgm: Sound/BGM/110"));
+		Assert.True (Play.Has ("analytics: screen Library"));
+		Assert.True (On ("Library/EVENT_4DAY_NIGHT_LOST_SHELF"));
+		Assert.True (On ("Library/MAGATAMA_LIBRARY_2"));
+		Assert.False (On ("Library/EVENT_3DAY_RETURN_BOX"));
+		Assert.NotNull (GameObject.Find ("SpecialCanvas/PREFAB_FADE_IN"));
+		Assert.Equal ("図書室（夜）", Play.Find ("UICanvas/PREFAB_ROOM_NAME(Clone)").GetComponentInChildren<Text> ().text);
+		Assert.Equal ("…さっきの白い部屋、なんだったんだろう。", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
+		Assert.True (Shown ("EventCanvas/CharaRight"));
+		Assert.True (Data.GetEventFlg ("FLG_4DAY_LIBRARY_NIGHT_STORY"));
+		Assert.True (Shown ("UICanvas/Header/Candy"));
+		Assert.True (Play.Find ("UICanvas/Header/SetItem/Image").GetComponent<Image> ().enabled);
+	}
+
+	// job 12
+	[Fact]
+	public void TappingTouchObjectsShowsTextStartsEventsAndPicksCandyOnce () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		Play.Tap ("PanoramaView/SchoolRoad/TEXT_SCHOOL_ROAD_SAKURA");
+		Assert.Equal ("満開の桜並木だ。", Play.Text ("UICanvas/Msg/Text"));
+		Play.Tap ("PanoramaView/SchoolRoad/MAGATAMA_SCHOOL_ROAD_1");
+		Assert.Equal (1, Data.GetAllMagatama ());
+		Assert.True (Play.Has ("se: Sound/SE/146"));
+		Assert.False (On ("SchoolRoad/MAGATAMA_SCHOOL_ROAD_1"));
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_SCHOOLBOOK", 5f);
+		Assert.True (Data.GetHasItem ("item_schoolbook"));
+		Assert.False (On ("SchoolRoad/EVENT_1DAY_SCHOOLBOOK"));
+		Play.Enter ("SCENE_SCHOOL_ROAD_1DAY");
+		Assert.False (On ("SchoolRoad/MAGATAMA_SCHOOL_ROAD_1"));
+		Assert.False (On ("SchoolRoad/EVENT_1DAY_SCHOOLBOOK"));
+	}
+
+	// job 12: conditionFlg, conditionFlgInNothing and sceneArray
+	[Fact]
+	public void TouchObjectsFollowTheirSceneAndFlagRules () {
+		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY");
+		Assert.False (On ("ClassRoom/EVENT_4DAY_WATER_QUESTION"));
+		Assert.False (On ("ClassRoom/MAGATAMA_CLASS_ROOM_2"));
+		Assert.True (On ("ClassRoom/MAGATAMA_CLASS_ROOM_1"));
+		Assert.False (On ("ClassRoom/EVENT_2DAY_BLACKBOARD"));
+		Assert.False (On ("ClassRoom/EVENT_2DAY_CABINET"));
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_TEACHER_DESK", 5f);
+		Assert.False (On ("ClassRoom/EVENT_2DAY_TEACHER_DESK"));
+		Assert.True (On ("ClassRoom/EVENT_2DAY_BLACKBOARD"));
+		Event ("EVENT_2DAY_ANSWER_DAILY_OK");
+		Assert.False (On ("ClassRoom/EVENT_2DAY_BLACKBOARD"));
+		Assert.True (On ("ClassRoom/EVENT_2DAY_LOCKER"));
+	}
+
+	// job 13
+	[Fact]
+	public void AnEventScriptRunsItsStepsThenWaitsOnItsPuzzleWithABackButton () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_VENDING_MACHINE", 0.5f);
+		Assert.NotNull (GameObject.Find ("EventCanvas/PREFAB_SHAKE_GHOST"));
+		Assert.True (Play.Has ("se: Sound/SE/52"));
+		Assert.Contains (Engine.Records, r => r.StartsWith ("vibrate"));
+		Assert.True (Data.GetEventFlg ("FLG_HORROR_SCHOOL_ROAD_VENDING_MACHINE_GHOST"));
+		Assert.Equal ("…ミツケタ", Play.Text ("UICanvas/SpecialMsg/Text"));
+		Engine.Run (2.5f);
+		Assert.Null (GameObject.Find ("EventCanvas/PREFAB_SHAKE_GHOST"));
+		Assert.True (Play.Find ("EventCanvas/Image").GetComponent<Image> ().enabled);
+		Assert.StartsWith ("自販機の下に鉛筆", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
+		Play.Send ("Manager", "OnTouchTextNextBtn");
+		Assert.NotNull (GameObject.Find ("EventCanvas/PREFAB_PENCIL"));
+		Assert.True (Shown ("EventCanvas/BackBtn"));
+		Play.Send ("Manager", "OnReturnBtnFromEventCanvas", null, 1f);
+		Assert.Null (GameObject.Find ("EventCanvas/PREFAB_PENCIL"));
+		Assert.False (Play.Find ("EventCanvas/Image").GetComponent<Image> ().enabled);
+		Assert.False (Shown ("EventCanvas/BackBtn"));
+	}
+
+	// job 13: the jumps, taken and not taken; an unknown key
+	[Fact]
+	public void EventJumpsFollowFlagsUsedItemAndScene () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY", "FLG_HORROR_SCHOOL_ROAD_VENDING_MACHINE_GHOST");
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_VENDING_MACHINE", 0.5f);
+		Assert.False (Play.Has ("se: Sound/SE/52"));
+		Assert.StartsWith ("自販機の下に鉛筆", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
+		Play.Send ("Manager", "OnTouchTextNextBtn");
+		Play.Send ("Manager", "OnReturnBtnFromEventCanvas", null, 1f);
+
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_DRAINPORT");
+		Assert.True (Data.GetEventFlg ("FLG_1DAY_GET_DRAINPORT_NECKLACE"));
+		Assert.False (Data.GetHasItem ("item_necklace"));
+		Play.Send ("Manager", "OnReturnBtnFromEventCanvas", null, 1f);
+		Data.SetItemFlg ("item_pencil_gum");
+		Data.SetItem = "item_pencil_gum";
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_DRAINPORT", 5f);
+		Assert.True (Data.GetHasItem ("item_necklace"));
+		Assert.False (Data.GetHasItem ("item_pencil_gum"));
+		Assert.Equal ("", Data.SetItem);
+
+		Event ("EVENT_USE_SMAHO", 0.5f);
+		Assert.True (Data.GetEventFlg ("FLG_HORROR_SD_GHOST"));
+		Engine.Run (6f);
+		Data.SceneString = "SCENE_PC_ROOM_5DAY_SEACH";
+		Event ("EVENT_USE_SMAHO", 0.5f);
+		Assert.Equal ("…たすけて。パソコンの中に、閉じこめられてるの。", Play.Text ("UICanvas/Msg/Text"));
+
+		string scene = Data.SceneString;
+		Event ("EVENT_NO_SUCH_KEY");
+		Assert.Equal (scene, Data.SceneString);
+		Assert.Equal ("Black", UnityEngine.SceneManagement.SceneManager.GetActiveScene ().name);
+	}
+
+	// job 14: next button, full-screen text, clear day and the next scene
+	[Fact]
+	public void NextButtonsAndFullTextCarryTheDayEndToTheNextScene () {
+		Play.At ("SCENE_LIBRARY_3DAY_AFTER_SCHOOL_SEACH_END");
+		Assert.StartsWith ("助かったよ", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
+		Play.Send ("Manager", "OnTouchTextNextBtn");
+		Assert.Equal ("さ、さあ！今日はもう帰ろ！", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
+		Play.Send ("Manager", "OnTouchTextNextBtn");
+		Assert.Equal ("――その夜、職員室の鍵が一本なくなった。", Play.Text ("EventCanvas/PREFAB_FULL_TEXT/Text"));
+		Play.Send ("EventCanvas/PREFAB_FULL_TEXT", "OnNext", null, 1.5f);
+		Assert.Null (GameObject.Find ("EventCanvas/PREFAB_FULL_TEXT"));
+		Assert.True (Data.GetDayDic () ["4"]);
+		Engine.Run (5f);
+		Assert.Equal ("SCENE_STAFF_ROOM_4DAY", Data.SceneString);
+		Assert.NotNull (GameObject.Find ("PanoramaView/StaffRoom"));
+		Assert.Equal ("職員室", Play.Find ("UICanvas/PREFAB_ROOM_NAME(Clone)").GetComponentInChildren<Text> ().text);
+	}
+
+	// job 14: message box, item get, quiz
+	[Fact]
+	public void MessageAndItemGetCloseOnTapAndAQuizAnswerRunsItsEvent () {
+		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY");
+		Play.Tap ("PanoramaView/ClassRoom/TEXT_CLASS_ROOM_CLOCK");
+		Play.Send ("Manager", "OnMsgBox");
+		Assert.False (Shown ("UICanvas/Msg"));
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_TEACHER_DESK", 0.5f);
+		Assert.True (Shown ("UICanvas/ItemGet"));
+		Play.Send ("Manager", "OnCloseItemGet", null, 1f);
+		Assert.False (Shown ("UICanvas/ItemGet"));
+		Assert.True (Data.GetEventFlg ("FLG_2DAY_GET_SEATCHART"));
+		Engine.Run (1f);
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_BLACKBOARD");
+		Assert.False (Shown ("UICanvas/TouchMsg/Next"));
+		Play.Send ("EventCanvas/PREFAB_QUESTION_DAILY/2", "QuestionAnswer", "EVENT_2DAY_ANSWER_DAILY_OK", 2f);
+		Assert.True (Data.GetEventFlg ("FLG_2DAY_ANSWER_DAILY"));
+		Assert.StartsWith ("日直は愛梨", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
+		Engine.Run (1f);
+		Assert.Null (GameObject.Find ("EventCanvas/PREFAB_QUESTION_DAILY"));
+	}
+
+	// job 15
+	[Fact]
+	public void ItemListShowsDetailsWithJudgedGenreUsesAnItemAndFillsWithHorrorEyes () {
+		Play.At ("SCENE_CLASS_ROOM_4DAY_MORNING_SEACH", "FLG_3DAY_JADGE_BOOK_CAT");
+		Data.SetItemFlg ("item_book_cat");
+		Play.Send ("Manager", "OnTouchTextNextBtn", null, 1f);
+		Play.Send ("UICanvas", "OnMenuItem");
+		Transform list = Play.Find ("UICanvas/ItemPop/ItemListWindow").transform;
+		Assert.Equal (9, list.childCount);
+		Assert.Equal (7, list.Cast<Transform> ().Count (t => t.name == "item_horror_eye"));
+		Play.Send ("UICanvas/ItemPop/ItemListWindow/item_book_cat", "OnItemIcon");
+		Assert.Equal ("[猫の本]", Play.Text ("UICanvas/ItemPop/ItemDetail/ItemContents/Name"));
+		Assert.Equal ("ジャンル「芸術書」", Play.Text ("UICanvas/ItemPop/ItemDetail/ItemContents/Contents"));
+		Play.Send ("UICanvas/ItemPop", "OnItemActionBtn");
+		Assert.Equal ("item_book_cat", Data.SetItem);
+		Assert.Null (GameObject.Find ("UICanvas/ItemPop"));
+		Assert.True (Play.Find ("UICanvas/Header/SetItem/Image").GetComponent<Image> ().enabled);
+		Play.Send ("UICanvas", "OnMenuItem");
+		Assert.Equal (2, Play.Find ("UICanvas/ItemPop/ItemListWindow").transform.childCount);
+	}
+
+	// job 15: combining
+	[Fact]
+	public void AMatchingPairMakesTheThirdItemAndItsEventAndOtherPairsDoNot () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		foreach (string i in new[] { "item_pencil", "item_gum", "item_ruler" }) Data.SetItemFlg (i);
+		Play.Send ("UICanvas", "OnMenuItem");
+		Play.Send ("UICanvas/ItemPop/ItemListWindow/item_pencil", "OnItemIcon");
+		Play.Send ("UICanvas/ItemPop", "OnMatch");
+		Play.Send ("UICanvas/ItemPop/ItemListWindow/item_ruler", "OnItemIcon");
+		Play.Send ("UICanvas/ItemPop", "OnMatch");
+		Assert.True (Play.Find ("UICanvas/ItemPop/MatchDetail/Text").GetComponent<Text> ().enabled);
+		Assert.True (Data.GetHasItem ("item_pencil"));
+		Assert.True (Data.GetHasItem ("item_ruler"));
+		Play.Send ("UICanvas/ItemPop/ItemListWindow/item_gum", "OnItemIcon");
+		Play.Send ("UICanvas/ItemPop", "OnMatch");
+		Assert.True (Data.GetHasItem ("item_pencil_gum"));
+		Assert.False (Data.GetHasItem ("item_pencil"));
+		Assert.False (Data.GetHasItem ("item_gum"));
+		Assert.Equal ("鉛筆の先にガムをくっつけた。", Play.Text ("UICanvas/Msg/Text"));
+		Assert.Equal ("[ガム付き鉛筆]", Play.Text ("UICanvas/ItemPop/ItemDetail/ItemContents/Name"));
+	}
+
+	// job 16 (and the menu's interstitial, job 18)
+	[Fact]
+	public void ArchiveButtonOpensThenClosesThePopup () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		Play.Send ("UICanvas", "OnArchive");
+		Assert.NotNull (GameObject.Find ("UICanvas/ArchivePop"));
+		Assert.True (Play.Has ("ad: interstitial show 0"));
+		Assert.False (Data.CanTouchFlg);
+		Play.Send ("UICanvas", "OnArchive");
+		Assert.Null (GameObject.Find ("UICanvas/ArchivePop"));
+		Assert.True (Data.CanTouchFlg);
+	}
+
+	static string[] Hints () =>
+		Play.Find ("UICanvas/HintPop/List/HintList/Content").transform.Cast<Transform> ().Select (t => t.name).ToArray ();
+
+	// job 17
+	[Fact]
+	public void HintsOfThisPlaceAreListedReleasedForCandyOrSendToTheShop () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		Data.AddFreeMagatama (1);
+		Play.Send ("UICanvas", "OnHint");
+		Assert.Equal (new[] { "1", "2", "13" }, Hints ());
+		Play.Send ("UICanvas/HintPop/List/HintList/Content/1", "OnBtn");
+		Assert.Equal ("×1", Play.Text ("UICanvas/HintPop/MagatamaPop/PopText/Count"));
+		Play.Send ("UICanvas/HintPop", "OnMagatamaReleaseSelectBtn", true);
+		Assert.Equal (0, Data.GetAllMagatama ());
+		Assert.True (Data.IsHintRelease ("1"));
+		Assert.StartsWith ("サクラの落とし物は", Play.Text ("UICanvas/HintPop/Contents/Text"));
+		Play.Send ("UICanvas/HintPop", "OnCloseHintContents");
+		Assert.False (Shown ("UICanvas/HintPop/List/HintList/Content/1/Count"));
+		Play.Send ("UICanvas/HintPop/List/HintList/Content/1", "OnBtn");
+		Assert.True (Shown ("UICanvas/HintPop/Contents"));
+		Play.Send ("UICanvas/HintPop", "OnCloseHintContents");
+		Play.Send ("UICanvas/HintPop/List/HintList/Content/2", "OnBtn");
+		Assert.True (Shown ("UICanvas/HintPop/MagatamaPop/ShopBtn"));
+		Assert.False (Shown ("UICanvas/HintPop/MagatamaPop/MagatamaSelectBtn"));
+		Play.Send ("UICanvas/HintPop", "OnShop");
+		Assert.True (Shown ("UICanvas/HintPop/Shop"));
+	}
+
+	// job 17: filtering by place, scene, flags and clears; free candy first, the paid rest to the server
+	[Fact]
+	public void HintFilteringAndCandySpendingFreeFirstThenPaidSentToTheServer () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY", "FLG_1DAY_GET_HANDKERCHIEF", "FLG_1DAY_GET_DRAINPORT_NECKLACE");
+		Client.GetInstance ().CreateAccount (Client.GetInstance ().CreateAccountSuccess);
+		Assert.True (WaitFor (() => PlayerPrefs.HasKey ("user_id")));
+		Data.ClearCount = 1;
+		Data.AddFreeMagatama (1);
+		Data.AddPayMagatama (5);
+		Play.Send ("UICanvas", "OnHint");
+		Assert.Equal (new[] { "1", "3", "13", "51" }, Hints ());
+		Play.Send ("UICanvas/HintPop/List/HintList/Content/51", "OnBtn");
+		Play.Send ("UICanvas/HintPop", "OnMagatamaReleaseSelectBtn", true);
+		Assert.Equal (0, Data.GetAllMagatama () - Data.GetPayMagatama ());
+		Assert.Equal (3, Data.GetPayMagatama ());
+		Assert.True (Play.Has ("analytics: event Hint/Release/No:51"));
+		string server = null;
+		Client.GetInstance ().SetClientStatusNotAd (r => server = (string)r ["magatama"]);
+		Assert.True (WaitFor (() => server != null));
+		Assert.Equal ("3", server);
+	}
+
+	// job 18
+	[Fact]
+	public void AdsShowBannerNativeAndAMovieButtonThatGivesOneCandy () {
+		Play.Boot ("Black");
+		Assert.True (Play.Has ("ad: banner show 0"));
+		Assert.True (Play.Has ("ad: native show"));
+		Data.SetEventFlg ("FLG_FIRST_DAY_INTRO_STORY");
+		Play.Enter ("SCENE_SCHOOL_ROAD_1DAY");
+		Assert.True (Shown ("UICanvas/Movie"));
+		Play.Send ("UICanvas", "OnMovie", null, 0.05f);
+		Assert.True (Play.Has ("ad: movie show"));
+		Assert.True (Play.Has ("analytics: event MovieAds/PlayAds/Header Ads"));
+		Assert.False (Shown ("UICanvas/Movie"));
+		Engine.Run (0.5f);
+		Assert.Equal (1, Data.GetAllMagatama ());
+		Assert.Equal ("1", Play.Text ("UICanvas/Header/Candy/Text"));
+		Assert.True (Shown ("UICanvas/Movie"));
+		Play.Send ("UICanvas", "OnHint");
+		Play.Send ("UICanvas/HintPop", "OnMovie", null, 0.5f);
+		Assert.Equal (2, Data.GetAllMagatama ());
+	}
+
+	[Fact]
+	public void TheNoAdPurchaseStopsEveryAd () {
+		Play.Boot ("Black");
+		Data.IsPurchaseAds = true;
+		Data.SetEventFlg ("FLG_FIRST_DAY_INTRO_STORY");
+		Play.Boot ("Black", Application.persistentDataPath);
+		Play.Send ("UICanvas", "OnArchive");
+		Play.Send ("UICanvas", "OnMovie");
+		Assert.DoesNotContain (Engine.Records, r => r.StartsWith ("ad: "));
+		Assert.False (Shown ("UICanvas/Movie"));
+	}
+
+	// job 19
+	[Fact]
+	public void MapShowsFloorsCurrentAndClosedPlacesAndMovesAfterTheInterstitial () {
+		Play.At ("SCENE_STAFF_ROOM_4DAY", "FLG_4DAY_MORNING_STORY");
+		Play.Send ("UICanvas", "OnMap");
+		Assert.False (Play.Find ("UICanvas/MapPop/MAP_1F/StaffRoom").GetComponent<Button> ().interactable);
+		Assert.True (Play.Find ("UICanvas/MapPop/MAP_1F/Library").GetComponent<Button> ().interactable);
+		Assert.False (Play.Find ("UICanvas/MapPop/1F").GetComponent<Button> ().interactable);
+		Play.Send ("UICanvas/MapPop", "OnFloorBtn", 2);
+		Assert.Null (GameObject.Find ("UICanvas/MapPop/MAP_1F"));
+		Assert.True (Play.Find ("UICanvas/MapPop/MAP_2F/ClassRoom").GetComponent<Button> ().interactable);
+		Assert.False (Play.Find ("UICanvas/MapPop/MAP_2F/PCRoom").GetComponent<Button> ().interactable);
+		Play.Send ("UICanvas/MapPop", "OnFloorBtn", 1);
+		Play.Send ("UICanvas/MapPop/MAP_1F", "PushFloorButton", "Library", 0.02f);
+		Assert.True (Play.Has ("ad: interstitial show 1"));
+		Assert.NotNull (GameObject.Find ("PanoramaView/StaffRoom"));
+		Engine.Run (2f);
+		Assert.Equal ("SCENE_LIBRARY_4DAY", Data.SceneString);
+		Assert.NotNull (GameObject.Find ("PanoramaView/Library"));
+	}
+
+	// job 20
+	[Fact]
+	public void SaveToTheSlotThenLoadItFromTheTitle () {
+		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY", "FLG_2DAY_GET_SEATCHART");
+		string dir = Application.persistentDataPath;
+		Data.SetItemFlg ("item_ruler");
+		Play.Find ("UICanvas").transform.FindChild ("SavePop").gameObject.SetActive (true);
+		Play.Send ("UICanvas/SavePop", "OnSave");
+		Data.InitAllData ();
+		Data.IsPurchaseAds = true;
+		Play.Boot ("Title", dir);
+		Engine.Run (8f);
+		Play.Send ("UICanvas", "OnSaveLoad");
+		Play.Send ("UICanvas/SavedataLoadPop", "OnYes", null, 5f);
+		Assert.Equal ("SCENE_CLASS_ROOM_2DAY", Data.SceneString);
+		Assert.True (Data.GetEventFlg ("FLG_2DAY_GET_SEATCHART"));
+		Assert.True (Data.GetHasItem ("item_ruler"));
+		Assert.NotNull (GameObject.Find ("PanoramaView/ClassRoom"));
+	}
+
+	// job 20: what the slot does not take back
+	[Fact]
+	public void LoadingTheSlotKeepsCandyHintsSettingsAndTheNoAdPurchase () {
+		Play.Boot ("Black");
+		Data.SaveSlot ();
+		Data.AddFreeMagatama (2);
+		Data.AddPayMagatama (3);
+		Data.SetEventFlg ("MAGATAMA_SCHOOL_ROAD_1");
+		Data.SetHintRelease ("13");
+		Data.IsSE = false;
+		Data.IsPurchaseAds = true;
+		Data.SetEventFlg ("FLG_FIRST_DAY_INTRO_STORY");
+		Assert.True (Data.LoadSlot ());
+		Assert.False (Data.GetEventFlg ("FLG_FIRST_DAY_INTRO_STORY"));
+		Assert.Equal (5, Data.GetAllMagatama ());
+		Assert.Equal (3, Data.GetPayMagatama ());
+		Assert.True (Data.GetEventFlg ("MAGATAMA_SCHOOL_ROAD_1"));
+		Assert.True (Data.IsHintRelease ("13"));
+		Assert.False (Data.IsSE);
+		Assert.True (Data.IsPurchaseAds);
+	}
+}

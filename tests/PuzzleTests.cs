@@ -1,0 +1,454 @@
+// Jobs 21-29: puzzles, long presses/drags/tilt, the last game, horror, endings, picture frame,
+// analytics and the save — each opened the way the player opens it (tap, button, drag, press, tilt).
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class PuzzleTests {
+	static GameData Data => GameData.Instance;
+
+	static void Next (int times = 1) {
+		for (int i = 0; i < times; i++) Play.Send ("Manager", "OnTouchTextNextBtn", null, 0.5f);
+	}
+
+	static void Press (string path, float seconds) {
+		var data = new PointerEventData ();
+		foreach (var c in Play.Find (path).GetComponents<Component> ()) if (c is IPointerDownHandler d) d.OnPointerDown (data);
+		Engine.Run (seconds);
+		GameObject go = GameObject.Find (path);	// a long press may have closed it
+		if (go != null) foreach (var c in go.GetComponents<Component> ()) if (c is IPointerUpHandler u) u.OnPointerUp (data);
+	}
+
+	static void Drag (float x1, float y1, float x2, float y2) {
+		IT_Gesture.Drag (new Vector2 (x1, y1), new Vector2 (x2, y2));
+		Engine.Run (0.5f);
+	}
+
+	static void Dial (string prefab, params int[] code) {
+		for (int b = 0; b < 3; b++)
+			for (int i = 0; i < code[b]; i++) Play.Send ("EventCanvas/" + prefab, "OnButton", b + 1, 0.05f);
+		Engine.Run (8f);
+	}
+
+	static bool Shown (string path) => GameObject.Find (path) != null;
+
+	// ---- 21 dial locks and the PC password ----
+
+	[Fact]
+	public void DialLocksOpenAt835And409OnlyAtTheRightCode () {
+		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY", "FLG_2DAY_ANSWER_DAILY");
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_LOCKER");
+		Dial ("PREFAB_LOCKER_KEY", 8, 3, 4);
+		Assert.False (Data.GetEventFlg ("FLG_2DAY_OPEN_LOCKER"));
+		Play.Send ("EventCanvas/PREFAB_LOCKER_KEY", "OnButton", 3, 8f);
+		Assert.True (Data.GetEventFlg ("FLG_2DAY_OPEN_LOCKER"));
+		Assert.True (Data.GetHasItem ("item_ruler"));
+
+		Play.At ("SCENE_STAFF_ROOM_4DAY_NIGHT_SEACH", "FLG_4DAY_NIGHT_STORY");
+		Play.Tap ("PanoramaView/StaffRoom/EVENT_4DAY_NIGHT_DESK");
+		Next ();
+		Dial ("PREFAB_NUMBER_KEY", 4, 0, 9);
+		Assert.False (Shown ("EventCanvas/PREFAB_NUMBER_KEY"));
+		Assert.True (Data.GetHasItem ("item_watch"));
+	}
+
+	[Fact]
+	public void PcPassword910LogsInWrongDigitsShowTheHintAndReset () {
+		Play.At ("SCENE_PC_ROOM_5DAY", "FLG_5DAY_INTRO_STORY", "FLG_5DAY_PC_ON", "FLG_5DAY_PC_PASS_HINT_STORY");
+		Play.Tap ("PanoramaView/PCRoom/EVENT_5DAY_PC");
+		const string pc = "EventCanvas/PREFAB_PC_PASSWORD";
+		foreach (string k in new[] { "9", "1", "1" }) Play.Send (pc, "OnKey", k, 0.1f);
+		Play.Send (pc, "OnEnter", null, 0.5f);
+		Assert.True (Shown (pc + "/PassHint"));
+		Engine.Run (2f);
+		Assert.Equal ("", Play.Text (pc + "/Input"));
+		foreach (string k in new[] { "9", "x", "1", "0" }) Play.Send (pc, "OnKey", k, 0.1f);
+		Assert.Equal ("910", Play.Text (pc + "/Input"));
+		Play.Send (pc, "OnEnter", null, 1f);
+		Assert.True (Data.GetEventFlg ("FLG_5DAY_SUCCESS_LOGIN"));
+		Assert.False (Shown (pc));
+	}
+
+	// ---- 22 water jugs, colour memory, pipe puzzle, candy skip ----
+
+	[Fact]
+	public void WaterJugsMeasureFiveLitresAndPickingTheSameJugTwiceIsHarmless () {
+		Play.At ("SCENE_CLASS_ROOM_4DAY_MORNING_SEACH", "FLG_4DAY_MORNING_STORY", "FLG_4DAY_CLASS_ROOM_MORNING");
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_4DAY_WATER_QUESTION");
+		Next ();
+		const string w = "EventCanvas/PREFAB_WATER_QUESTION";
+		Play.Send (w, "OnCase", 10, 0.1f);
+		Play.Send (w, "OnCase", 10, 0.1f);
+		Assert.False (Play.Find (w + "/10/Mask").GetComponent<Image> ().enabled);
+		Assert.Equal ("水を移動する容器を選択してください。", Play.Text (w + "/Guide"));
+		int[] pours = { 10, 7, 7, 3, 3, 10, 7, 3, 3, 10, 7, 3, 10, 7, 7, 3 };
+		for (int i = 0; i < pours.Length; i += 2) {
+			Play.Send (w, "OnCase", pours[i], 0.1f);
+			Play.Send (w, "OnCase", pours[i + 1], 1.5f);
+		}
+		Assert.True (Play.Find (w + "/7/5").GetComponent<Image> ().enabled);
+		Assert.False (Play.Find (w + "/7/6").GetComponent<Image> ().enabled);
+		Engine.Run (3f);
+		Assert.True (Data.GetEventFlg ("FLG_4DAY_CLEAR_WATER_QUESTION"));
+	}
+
+	// the colours as the player sees them light up, until the answer buttons show
+	static List<int> WatchColours () {
+		var seen = new List<int> ();
+		int lit = 0;
+		for (int f = 0; f < 60 * 10 && !Shown ("EventCanvas/PREFAB_COLOR_BOX/Btn"); f++) {
+			Engine.Step ();
+			int now = 0;
+			for (int c = 1; c <= 5; c++)
+				if (Play.Find ("EventCanvas/PREFAB_COLOR_BOX/Color/" + c).GetComponent<Image> ().enabled) now = c;
+			if (now != 0 && lit == 0) seen.Add (now);
+			lit = now;
+		}
+		return seen;
+	}
+
+	[Fact]
+	public void ColourMemoryGameRestartsOnAMistakeAndClearsWhenRepeated () {
+		Play.At ("SCENE_STAFF_ROOM_4DAY_NIGHT_SEACH", "FLG_4DAY_NIGHT_STORY", "FLG_4DAY_NIGHT_FIT_WATCH");
+		Play.Tap ("PanoramaView/StaffRoom/EVENT_4DAY_NIGHT_COLOR_BOX", 0.2f);
+		const string box = "EventCanvas/PREFAB_COLOR_BOX";
+		List<int> colours = WatchColours ();
+		Assert.Equal (5, colours.Count);
+		Play.Send (box, "OnColorBtn", colours[0] % 5 + 1, 0.1f);
+		Assert.True (Play.Has ("se: Sound/SE/28"));
+		Assert.False (Shown (box + "/Btn"));
+		Engine.Run (2f);
+		colours = WatchColours ();
+		foreach (int c in colours) Play.Send (box, "OnColorBtn", c, 0.1f);
+		Engine.Run (5f);
+		Assert.True (Data.GetHasItem ("item_lost_article_key"));
+	}
+
+	[Fact]
+	public void PipePuzzleClearsWhenEveryPieceConnectsAndShowsTheGhost () {
+		Play.At ("SCENE_PC_ROOM_5DAY_SEACH", "FLG_5DAY_SUCCESS_LOGIN", "FLG_5DAY_TEL_AKIHO", "FLG_5DAY_GET_USB");
+		Play.Tap ("PanoramaView/PCRoom/EVENT_5DAY_NIGHT_PC");
+		Next ();
+		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 3);
+		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 3);
+		Assert.False (Shown ("EventCanvas/PREFAB_PC_GHOST"));
+		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 3);
+		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 1);
+		Assert.True (Shown ("EventCanvas/PREFAB_PC_GHOST"));
+		Engine.Run (4f);
+		Assert.True (Data.GetEventFlg ("FLG_5DAY_NIGHT_PUZZLE_CLEAR"));
+	}
+
+	[Theory]
+	[InlineData ("SCENE_CLASS_ROOM_4DAY_MORNING_SEACH", "ClassRoom/EVENT_4DAY_WATER_QUESTION", "PREFAB_WATER_QUESTION", "PREFAB_WATER_QUESTION_HINT_POP", "FLG_4DAY_CLEAR_WATER_QUESTION", "41", "FLG_4DAY_MORNING_STORY", "FLG_4DAY_CLASS_ROOM_MORNING")]
+	[InlineData ("SCENE_STAFF_ROOM_4DAY_NIGHT_SEACH", "StaffRoom/EVENT_4DAY_NIGHT_COLOR_BOX", "PREFAB_COLOR_BOX", "PREFAB_COLOR_BOX_HINT_POP", "FLG_4DAY_NIGHT_GET_LOST_ARTICLE_KEY", "42", "FLG_4DAY_NIGHT_STORY", "FLG_4DAY_NIGHT_FIT_WATCH")]
+	[InlineData ("SCENE_PC_ROOM_5DAY_SEACH", "PCRoom/EVENT_5DAY_NIGHT_PC", "PREFAB_PUZZLE", "PREFAB_PC_PUZZLE_HINT_POP", "FLG_5DAY_NIGHT_PUZZLE_CLEAR", "43", "FLG_5DAY_SUCCESS_LOGIN", "FLG_5DAY_TEL_AKIHO", "FLG_5DAY_GET_USB")]
+	public void CandySkipClearsAPuzzleForFiveCandyButTooFewSendToTheShop (string scene, string touch, string puzzle, string pop, string flag, string hint, params string[] flags) {
+		Play.At (scene, flags);
+		Data.ReduceMagatama (Data.GetAllMagatama ());
+		Data.AddFreeMagatama (4);
+		Play.Tap ("PanoramaView/" + touch);
+		if (Shown ("UICanvas/TouchMsg/Next")) Next ();
+		Play.Send ("EventCanvas/" + puzzle, "OnCandyClear");
+		Assert.True (Shown ("EventCanvas/PREFAB_REDUCE_MAGATAMA"));
+		Assert.False (Shown ("EventCanvas/" + pop));
+		Play.Send ("EventCanvas/PREFAB_REDUCE_MAGATAMA", "DestoryPrefab");
+		Data.AddFreeMagatama (3);
+		Play.Send ("EventCanvas/" + puzzle, "OnCandyClear");
+		Play.Send ("EventCanvas/" + pop, "OnMagatamaYes", null, 5f);
+		Assert.Equal (2, Data.GetAllMagatama ());
+		Assert.True (Data.GetEventFlg (flag));
+		Assert.True (Play.Has ("analytics: event Hint/Release/No:" + hint));
+	}
+
+	// ---- 23 long presses, drags and tilt ----
+
+	[Fact]
+	public void LongPressesTurnOnThePcAndTurnTheSignButAShortPressDoesNot () {
+		Play.At ("SCENE_PC_ROOM_5DAY", "FLG_5DAY_INTRO_STORY");
+		Play.Tap ("PanoramaView/PCRoom/EVENT_5DAY_PC");
+		Next ();
+		Press ("EventCanvas/PREFAB_PC_SWITCH/Switch", 0.1f);
+		Assert.Equal (0f, Play.Find ("EventCanvas/PREFAB_PC_SWITCH/Timer").GetComponent<Image> ().fillAmount);
+		Assert.False (Data.GetEventFlg ("FLG_5DAY_PC_ON"));
+		Press ("EventCanvas/PREFAB_PC_SWITCH/Switch", 0.5f);
+		Engine.Run (1f);
+		Assert.True (Data.GetEventFlg ("FLG_5DAY_PC_ON"));
+
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_CROSSROAD_SIGN");
+		Next ();
+		Press ("EventCanvas/PREFAB_CROSSROAD_SIGN/Sign", 0.5f);
+		Engine.Run (6f);
+		Assert.True (Data.GetHasItem ("item_gum"));
+	}
+
+	[Fact]
+	public void DragsPullTheHandkerchiefAndScreenDownAndSweepTheRuler () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_POLE");
+		Next ();
+		Drag (0, 0, 0, 50);
+		Assert.False (Data.GetHasItem ("item_handkerchief"));
+		Drag (0, 0, 0, -200);
+		Engine.Run (5f);
+		Assert.True (Data.GetHasItem ("item_handkerchief"));
+
+		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY");
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_SCREEN");
+		Next ();
+		Drag (0, 0, 0, -100);
+		Engine.Run (5f);
+		Assert.True (Data.GetHasItem ("item_cabinet_key"));
+
+		Play.At ("SCENE_PC_ROOM_5DAY", "FLG_5DAY_INTRO_STORY");
+		Data.SetItem = "item_ruler";
+		Play.Tap ("PanoramaView/PCRoom/EVENT_5DAY_DESK_GAP");
+		Next ();
+		Drag (0, 0, 100, 0);
+		Drag (0, 0, -100, 0);
+		Assert.False (Data.GetHasItem ("item_library_card"));
+		Drag (-20, 0, 100, 0);
+		Drag (0, 0, -100, 0);
+		Engine.Run (5f);
+		Assert.True (Data.GetHasItem ("item_library_card"));
+	}
+
+	[Fact]
+	public void TiltingLeftRollsThePencilOut () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY", "FLG_HORROR_SCHOOL_ROAD_VENDING_MACHINE_GHOST");
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_VENDING_MACHINE");
+		Next ();
+		Input.acceleration = new Vector3 (1, 0, 0);
+		Engine.Run (3f);
+		Assert.True (Shown ("EventCanvas/PREFAB_PENCIL"));
+		Input.acceleration = new Vector3 (-1, 0, 0);
+		Engine.Run (12f);
+		Input.acceleration = Vector3.zero;
+		Assert.True (Data.GetHasItem ("item_pencil"));
+	}
+
+	// ---- 24 the last game and the bookshelf ----
+
+	static void LastGame () {
+		Play.At ("SCENE_PC_ROOM_6DAY_INTRO_STORY", "FLG_5DAY_NIGHT_PUZZLE_CLEAR");
+		Next (3);
+		Play.Send ("EventCanvas/PREFAB_FULL_TEXT", "OnNext", null, 1f);
+	}
+
+	[Fact]
+	public void LastGameDoneInTwentyCountsLeadsToTheBestEnd () {
+		LastGame ();
+		const string g = "EventCanvas/PREFAB_LAST_GAME";
+		Play.Send (g, "OnNose");
+		for (int i = 0; i < 10; i++) Play.Send (g, "OnMouse", null, 0.05f);
+		for (int i = 0; i < 3; i++) Play.Send (g, "OnColor", null, 0.05f);
+		Drag (0, -400, 0, -200);
+		Engine.Run (30f);
+		Assert.True (Play.Has ("se: Sound/SE/44"));
+		Assert.Equal ("SCENE_PC_ROOM_6DAY_BESTEND", Data.SceneString);
+	}
+
+	[Fact]
+	public void LastGameLeftUndoneLeadsToTheBadEndAndItsCreditsWithTheGhostRate () {
+		LastGame ();
+		Data.SetGhostDic ("1");
+		Data.SetGhostDic ("14");
+		Play.Send ("EventCanvas/PREFAB_LAST_GAME", "OnNose");
+		Engine.Run (32f);
+		Assert.True (Play.Has ("se: Sound/SE/43"));
+		Assert.Equal ("SCENE_PC_ROOM_6DAY_BADEND", Data.SceneString);
+		Engine.Run (3f);
+		Next (2);
+		Engine.Run (8f);
+		Assert.True (Shown ("UICanvas/PREFAB_CREDIT_ENDING/NumPer"));
+		Assert.Equal (16, Play.Find ("UICanvas/PREFAB_CREDIT_ENDING/Num").GetComponent<NumSprite> ().Value);
+		Assert.True (Play.Has ("analytics: event AchievementRate/Rate/16%"));
+	}
+
+	[Fact]
+	public void BookshelfCheckPassesOnlyWithEveryBookOnItsShelf () {
+		Play.At ("SCENE_LIBRARY_3DAY", "FLG_3DAY_INTRO_STORY", "FLG_3DAY_GET_LIBRARY_FILE");
+		string[] books = { "item_book_pizza", "item_book_keikoto", "", "", "item_book_cat", "item_book_torisara" };
+		for (int i = 0; i < 6; i++) Data.SetBookShelfBook (i, books[i]);
+		Play.Tap ("PanoramaView/Library/EVENT_3DAY_BOOKSHELF", 3f);
+		Assert.True (Data.GetEventFlg ("FLG_HORROR_LIBRARY_SHELF"));
+		Assert.False (Data.GetEventFlg ("FLG_3DAY_END_BOOK_SORT"));
+		Next ();
+		Data.SetBookShelfBook (4, "item_book_torisara");
+		Data.SetBookShelfBook (5, "item_book_cat");
+		Play.Tap ("PanoramaView/Library/EVENT_3DAY_BOOKSHELF", 3f);
+		Assert.True (Data.GetEventFlg ("FLG_3DAY_END_BOOK_SORT"));
+		Assert.Equal ("SCENE_LIBRARY_3DAY_AFTER_SCHOOL_SEACH_END", Data.SceneString);
+	}
+
+	// ---- 25 horror ----
+
+	[Fact]
+	public void BusStopPopupCascadesToBlackThenEnds () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_BUS_STOP");
+		Next ();
+		const string pop = "SpecialCanvas/PREFAB_POPUP_HORROR";
+		Assert.False (Shown (pop + "/Popup6"));
+		Play.Send (pop, "StartHorror", null, 5f);
+		Assert.True (Shown (pop + "/Popup6"));
+		Assert.True (Shown (pop + "/Black"));
+		Assert.True (Play.Has ("se: Sound/SE/52"));
+		Engine.Run (3.5f);
+		Assert.False (Shown (pop));
+		Assert.True (Data.GetEventFlg ("FLG_HORROR_CLASS_ROOM_POPUP"));
+	}
+
+	[Fact]
+	public void GhostsAppearWhenTheCameraTurns () {
+		Play.Boot ("Black");
+		Data.SetBestEndFlg ();
+		Play.Enter ("SCENE_SCHOOL_ROAD_1DAY");
+		Next (4);
+		Engine.Run (1f);
+		Assert.False (Data.GetEventFlg ("FLG_HORROR_SAKURA"));
+		Drag (0, 0, -500, 0);
+		Engine.Run (5f);
+		Assert.True (Data.GetEventFlg ("FLG_HORROR_SAKURA"));
+
+		Play.At ("SCENE_PLAYROOM", "FLG_MOVE_WAY_MSG_END");
+		Play.Tap ("PanoramaView/Playroom/EVENT_PLAYROOM_PORTRAIT", 8f);
+		Assert.False (Data.GetEventFlg ("FLG_PLAYROOM_LADY_GHOST"));
+		Drag (0, 0, -2500, 0);
+		Engine.Run (5f);
+		Assert.True (Data.GetEventFlg ("FLG_PLAYROOM_LADY_GHOST"));
+	}
+
+	[Fact]
+	public void WhiteRoomReturnsToTheNightLibraryAndAGhostShakes () {
+		Play.At ("SCENE_HORROR_ROOM");
+		Assert.True (Shown ("EventCanvas/PREFAB_WHITE_ROOM"));
+		Engine.Run (13f);
+		Assert.Equal ("SCENE_LIBRARY_4DAY_NIGHT_SEACH", Data.SceneString);
+		Assert.True (Shown ("PanoramaView/Library"));
+
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_VENDING_MACHINE", 0.2f);
+		Assert.True (Play.Find ("EventCanvas/PREFAB_SHAKE_GHOST").GetComponent<ShakeScript> ().shake_intensity > 0);
+		Assert.NotEqual (Vector3.zero, Play.Find ("EventCanvas/PREFAB_SHAKE_GHOST").transform.localPosition);
+		Assert.True (Engine.Records.Exists (r => r.StartsWith ("vibrate")));
+	}
+
+	// ---- 26 endings ----
+
+	[Fact]
+	public void EndingShowsNameRateHintDiagnosisAndAStarReviewToMailOrStore () {
+		Play.Boot ("Black");
+		Data.SetEventFlg ("FLG_ED_CUTTER");
+		Data.PictureTouchCount = 20;
+		Play.Enter ("SCENE_ED_FRAME_CLEAR");
+		Next ();
+		const string ed = "UICanvas/PREFAB_ENDING";
+		Assert.Equal ("ED4 組作品「プレイルーム」", Play.Text (ed + "/EDName"));
+		Assert.Equal ("40%", Play.Text (ed + "/Achievement"));
+		Assert.StartsWith ("達成への道 その", Play.Text (ed + "/HintTitle"));
+		Assert.NotEqual ("", Play.Text (ed + "/Hint"));
+		Assert.True (Play.Has ("analytics: event GameClear/ClearCount/1"));
+		Play.Send (ed, "OnDiagnosis");
+		Assert.Equal ("絵画の研究者タイプ", Play.Text ("UICanvas/PREFAB_DIAGNOSIS_POP/Title"));
+		Play.Send ("UICanvas/PREFAB_DIAGNOSIS_POP", "OnClose");
+		Play.Send (ed, "OnTitle", null, 3f);
+		const string share = "UICanvas/PREFAB_END_SHARE";
+		Play.Send (share, "OnTwitter", "ED");
+		Assert.True (Play.Has ("analytics: event SNS/Share/Twitter"));
+		IT_Gesture.MultiTap (new Vector2 (-100, -300), 1);
+		Assert.True (Shown (share + "/Review/ReviewBtn"));
+		Play.Send (share + "/Review", "OnDecisionEvaluation");
+		Play.Send ("UICanvas/PREFAB_REVIEW_MAIL", "OnYes");
+		Assert.True (Engine.Records.Exists (r => r.StartsWith ("url: mailto:")));
+		IT_Gesture.MultiTap (new Vector2 (200, -300), 1);
+		Play.Send (share + "/Review", "OnDecisionEvaluation");
+		Play.Send ("UICanvas/PREFAB_REVIEW_STORE", "OnYes");
+		Assert.True (Play.Has ("url: market://details?id=com.example.playroom"));
+	}
+
+	[Fact]
+	public void DiagnosisTypeFollowsWhichWorksWereTouchedMore () {
+		Play.Boot ("Black");
+		Play.Enter ("SCENE_ED_CUTTER");
+		Next ();
+		string Type (int pictures, int sculptures) {
+			Data.PictureTouchCount = pictures;
+			Data.SculptureTouchCount = sculptures;
+			Play.Send ("UICanvas/PREFAB_ENDING", "OnDiagnosis");
+			string t = Play.Text ("UICanvas/PREFAB_DIAGNOSIS_POP/Title");
+			Play.Send ("UICanvas/PREFAB_DIAGNOSIS_POP", "OnClose");
+			return t;
+		}
+		Assert.Equal ("彫刻好きタイプ", Type (3, 3));
+		Assert.Equal ("絵画好きタイプ", Type (9, 3));
+		Assert.Equal ("絵画美術館のオーナータイプ", Type (10, 3));
+		Assert.Equal ("絵画の鑑定人タイプ", Type (35, 3));
+		Assert.Equal ("彫刻の鑑定人タイプ", Type (3, 35));
+		Assert.Equal ("ED1 行方不明の少女", Play.Text ("UICanvas/PREFAB_ENDING/EDName"));
+	}
+
+	// ---- 27 picture frame ----
+
+	[Fact]
+	public void PictureFrameAsksThenTheRightPictureClearsAndAWrongOneMisses () {
+		Play.At ("SCENE_PLAYROOM", "FLG_MOVE_WAY_MSG_END");
+		Data.SetItemFlg ("item_picture_dogroom");
+		Data.SetItem = "item_picture_dogroom";
+		Play.Tap ("PanoramaView/Playroom/EVENT_PLAYROOM_FRAME");
+		const string pop = "EventCanvas/PREFAB_PICTURE_POP";
+		Assert.Equal ("この絵を額縁に飾りますか？", Play.Text (pop + "/Text"));
+		Play.Send (pop + "/Right", "OnSelectNoOnBackBtn", null, 1f);
+		Assert.False (Shown (pop));
+		Play.Tap ("PanoramaView/Playroom/EVENT_PLAYROOM_FRAME");
+		Play.Send (pop, "DestoryPrefabAndNextEvent", null, 3f);
+		Assert.True (Data.GetEventFlg ("FLG_ED_FRAME_MISS"));
+		Assert.Equal ("SCENE_ED_FRAME_MISS", Data.SceneString);
+
+		Play.At ("SCENE_PLAYROOM", "FLG_MOVE_WAY_MSG_END");
+		Data.SetItemFlg ("item_picture_playroom");
+		Data.SetItem = "item_picture_playroom";
+		Play.Tap ("PanoramaView/Playroom/EVENT_PLAYROOM_FRAME");
+		Play.Send (pop, "DestoryPrefabAndNextEvent", null, 3f);
+		Assert.Equal ("SCENE_ED_FRAME_CLEAR", Data.SceneString);
+	}
+
+	// ---- 28 analytics, 29 save and resume ----
+
+	[Fact]
+	public void AnalyticsHitsForSceneFlagAndAds () {
+		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY", "FLG_2DAY_ANSWER_DAILY");
+		Assert.True (Play.Has ("analytics: screen ClassRoom"));
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_LOCKER");
+		Dial ("PREFAB_LOCKER_KEY", 8, 3, 5);
+		Assert.True (Play.Has ("analytics: event Event/Clear/11_EVENT_2DAY_OPEN_LOCKER"));
+		Play.Send ("UICanvas", "OnMovie");
+		Assert.True (Play.Has ("analytics: event MovieAds/PlayAds/Header Ads"));
+	}
+
+	[Fact]
+	public void EveryChangeIsSavedAndARestartResumesIt () {
+		string dir = Path.Combine (Path.GetTempPath (), "sakura-tests", System.Guid.NewGuid ().ToString ("N"));
+		Play.Boot ("Black", dir);
+		Data.SetEventFlg ("FLG_2DAY_INTRO_STORY");
+		Data.SetEventFlg ("FLG_2DAY_ANSWER_DAILY");
+		Play.Enter ("SCENE_CLASS_ROOM_2DAY");
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_LOCKER");
+		Dial ("PREFAB_LOCKER_KEY", 8, 3, 5);
+		Data.AddFreeMagatama (7);
+		int candy = Data.GetAllMagatama ();
+
+		Play.Boot ("Title", dir);
+		Assert.True (Data.GetEventFlg ("FLG_2DAY_OPEN_LOCKER"));
+		Assert.True (Data.GetHasItem ("item_ruler"));
+		Assert.Equal (candy, Data.GetAllMagatama ());
+		Assert.Equal ("SCENE_CLASS_ROOM_2DAY", Data.SceneString);
+		Engine.Run (8f);
+		Play.Send ("Manager", "OnStartContinue", null, 4f);
+		Assert.True (Shown ("PanoramaView/ClassRoom"));
+	}
+}
