@@ -352,6 +352,11 @@ public class GameTests {
 		string dir = Application.persistentDataPath;
 		Data.SetItemFlg ("item_ruler");
 		Play.Find ("UICanvas").transform.FindChild ("SavePop").gameObject.SetActive (true);
+		Engine.Run (0.1f);
+		Assert.False (Data.CanPushUIFlg);	// the save tutorial holds the menus
+		Play.Send ("UICanvas/SavePop/Tutorial", "DestroyPrefab");
+		Assert.True (Data.CanPushUIFlg);
+		Assert.Null (GameObject.Find ("UICanvas/SavePop/Tutorial"));
 		Play.Send ("UICanvas/SavePop", "OnSave");
 		Data.InitAllData ();
 		Data.IsPurchaseAds = true;
