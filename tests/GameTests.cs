@@ -10,16 +10,9 @@ public class GameTests {
 	static GameData Data => GameData.Instance;
 
 	static bool On (string touch) => Play.Find ("PanoramaView/" + touch).GetComponent<BoxCollider> ().enabled;
-	static bool Shown (string path) => GameObject.Find (path) != null;
 	static void Event (string key, float wait = 1f) {
 		Play.Send ("Manager", "SetEvent", key, 0f);
 		Play.Send ("Manager", "StartEvent", null, wait);
-	}
-
-	static bool WaitFor (Func<bool> done) {
-		DateTime end = DateTime.Now.AddSeconds (5);
-		while (!done () && DateTime.Now < end) Engine.Run (0.1f);
-		return done ();
 	}
 
 	// job 11
@@ -46,9 +39,9 @@ public class GameTests {
 		Assert.NotNull (GameObject.Find ("SpecialCanvas/PREFAB_FADE_IN"));
 		Assert.Equal ("図書室（夜）", Play.Find ("UICanvas/PREFAB_ROOM_NAME(Clone)").GetComponentInChildren<Text> ().text);
 		Assert.Equal ("…さっきの白い部屋、なんだったんだろう。", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
-		Assert.True (Shown ("EventCanvas/CharaRight"));
+		Assert.True (Play.Shown ("EventCanvas/CharaRight"));
 		Assert.True (Data.GetEventFlg ("FLG_4DAY_LIBRARY_NIGHT_STORY"));
-		Assert.True (Shown ("UICanvas/Header/Candy"));
+		Assert.True (Play.Shown ("UICanvas/Header/Candy"));
 		Assert.True (Play.Find ("UICanvas/Header/SetItem/Image").GetComponent<Image> ().enabled);
 	}
 
@@ -103,11 +96,11 @@ public class GameTests {
 		Assert.StartsWith ("自販機の下に鉛筆", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
 		Play.Send ("Manager", "OnTouchTextNextBtn");
 		Assert.NotNull (GameObject.Find ("EventCanvas/PREFAB_PENCIL"));
-		Assert.True (Shown ("EventCanvas/BackBtn"));
+		Assert.True (Play.Shown ("EventCanvas/BackBtn"));
 		Play.Send ("Manager", "OnReturnBtnFromEventCanvas", null, 1f);
 		Assert.Null (GameObject.Find ("EventCanvas/PREFAB_PENCIL"));
 		Assert.False (Play.Find ("EventCanvas/Image").GetComponent<Image> ().enabled);
-		Assert.False (Shown ("EventCanvas/BackBtn"));
+		Assert.False (Play.Shown ("EventCanvas/BackBtn"));
 	}
 
 	// job 13: the jumps, taken and not taken; an unknown key
@@ -168,15 +161,15 @@ public class GameTests {
 		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY");
 		Play.Tap ("PanoramaView/ClassRoom/TEXT_CLASS_ROOM_CLOCK");
 		Play.Send ("Manager", "OnMsgBox");
-		Assert.False (Shown ("UICanvas/Msg"));
+		Assert.False (Play.Shown ("UICanvas/Msg"));
 		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_TEACHER_DESK", 0.5f);
-		Assert.True (Shown ("UICanvas/ItemGet"));
+		Assert.True (Play.Shown ("UICanvas/ItemGet"));
 		Play.Send ("Manager", "OnCloseItemGet", null, 1f);
-		Assert.False (Shown ("UICanvas/ItemGet"));
+		Assert.False (Play.Shown ("UICanvas/ItemGet"));
 		Assert.True (Data.GetEventFlg ("FLG_2DAY_GET_SEATCHART"));
 		Engine.Run (1f);
 		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_BLACKBOARD");
-		Assert.False (Shown ("UICanvas/TouchMsg/Next"));
+		Assert.False (Play.Shown ("UICanvas/TouchMsg/Next"));
 		Play.Send ("EventCanvas/PREFAB_QUESTION_DAILY/2", "QuestionAnswer", "EVENT_2DAY_ANSWER_DAILY_OK", 2f);
 		Assert.True (Data.GetEventFlg ("FLG_2DAY_ANSWER_DAILY"));
 		Assert.StartsWith ("日直は愛梨", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
@@ -257,15 +250,15 @@ public class GameTests {
 		Assert.True (Data.IsHintRelease ("1"));
 		Assert.StartsWith ("サクラの落とし物は", Play.Text ("UICanvas/HintPop/Contents/Text"));
 		Play.Send ("UICanvas/HintPop", "OnCloseHintContents");
-		Assert.False (Shown ("UICanvas/HintPop/List/HintList/Content/1/Count"));
+		Assert.False (Play.Shown ("UICanvas/HintPop/List/HintList/Content/1/Count"));
 		Play.Send ("UICanvas/HintPop/List/HintList/Content/1", "OnBtn");
-		Assert.True (Shown ("UICanvas/HintPop/Contents"));
+		Assert.True (Play.Shown ("UICanvas/HintPop/Contents"));
 		Play.Send ("UICanvas/HintPop", "OnCloseHintContents");
 		Play.Send ("UICanvas/HintPop/List/HintList/Content/2", "OnBtn");
-		Assert.True (Shown ("UICanvas/HintPop/MagatamaPop/ShopBtn"));
-		Assert.False (Shown ("UICanvas/HintPop/MagatamaPop/MagatamaSelectBtn"));
+		Assert.True (Play.Shown ("UICanvas/HintPop/MagatamaPop/ShopBtn"));
+		Assert.False (Play.Shown ("UICanvas/HintPop/MagatamaPop/MagatamaSelectBtn"));
 		Play.Send ("UICanvas/HintPop", "OnShop");
-		Assert.True (Shown ("UICanvas/HintPop/Shop"));
+		Assert.True (Play.Shown ("UICanvas/HintPop/Shop"));
 	}
 
 	// job 17: filtering by place, scene, flags and clears; free candy first, the paid rest to the server
@@ -273,7 +266,7 @@ public class GameTests {
 	public void HintFilteringAndCandySpendingFreeFirstThenPaidSentToTheServer () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY", "FLG_1DAY_GET_HANDKERCHIEF", "FLG_1DAY_GET_DRAINPORT_NECKLACE");
 		Client.GetInstance ().CreateAccount (Client.GetInstance ().CreateAccountSuccess);
-		Assert.True (WaitFor (() => PlayerPrefs.HasKey ("user_id")));
+		Assert.True (Play.WaitFor (() => PlayerPrefs.HasKey ("user_id")));
 		Data.ClearCount = 1;
 		Data.AddFreeMagatama (1);
 		Data.AddPayMagatama (5);
@@ -286,7 +279,7 @@ public class GameTests {
 		Assert.True (Play.Has ("analytics: event Hint/Release/No:51"));
 		string server = null;
 		Client.GetInstance ().SetClientStatusNotAd (r => server = (string)r ["magatama"]);
-		Assert.True (WaitFor (() => server != null));
+		Assert.True (Play.WaitFor (() => server != null));
 		Assert.Equal ("3", server);
 	}
 
@@ -298,15 +291,15 @@ public class GameTests {
 		Assert.True (Play.Has ("ad: native show"));
 		Data.SetEventFlg ("FLG_FIRST_DAY_INTRO_STORY");
 		Play.Enter ("SCENE_SCHOOL_ROAD_1DAY");
-		Assert.True (Shown ("UICanvas/Movie"));
+		Assert.True (Play.Shown ("UICanvas/Movie"));
 		Play.Send ("UICanvas", "OnMovie", null, 0.05f);
 		Assert.True (Play.Has ("ad: movie show"));
 		Assert.True (Play.Has ("analytics: event MovieAds/PlayAds/Header Ads"));
-		Assert.False (Shown ("UICanvas/Movie"));
+		Assert.False (Play.Shown ("UICanvas/Movie"));
 		Engine.Run (0.5f);
 		Assert.Equal (1, Data.GetAllMagatama ());
 		Assert.Equal ("1", Play.Text ("UICanvas/Header/Candy/Text"));
-		Assert.True (Shown ("UICanvas/Movie"));
+		Assert.True (Play.Shown ("UICanvas/Movie"));
 		Play.Send ("UICanvas", "OnHint");
 		Play.Send ("UICanvas/HintPop", "OnMovie", null, 0.5f);
 		Assert.Equal (2, Data.GetAllMagatama ());
@@ -321,7 +314,7 @@ public class GameTests {
 		Play.Send ("UICanvas", "OnArchive");
 		Play.Send ("UICanvas", "OnMovie");
 		Assert.DoesNotContain (Engine.Records, r => r.StartsWith ("ad: "));
-		Assert.False (Shown ("UICanvas/Movie"));
+		Assert.False (Play.Shown ("UICanvas/Movie"));
 	}
 
 	// job 19

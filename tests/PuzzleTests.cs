@@ -33,7 +33,6 @@ public class PuzzleTests {
 		Engine.Run (8f);
 	}
 
-	static bool Shown (string path) => GameObject.Find (path) != null;
 
 	// ---- 21 dial locks and the PC password ----
 
@@ -51,7 +50,7 @@ public class PuzzleTests {
 		Play.Tap ("PanoramaView/StaffRoom/EVENT_4DAY_NIGHT_DESK");
 		Next ();
 		Dial ("PREFAB_NUMBER_KEY", 4, 0, 9);
-		Assert.False (Shown ("EventCanvas/PREFAB_NUMBER_KEY"));
+		Assert.False (Play.Shown ("EventCanvas/PREFAB_NUMBER_KEY"));
 		Assert.True (Data.GetHasItem ("item_watch"));
 	}
 
@@ -62,14 +61,14 @@ public class PuzzleTests {
 		const string pc = "EventCanvas/PREFAB_PC_PASSWORD";
 		foreach (string k in new[] { "9", "1", "1" }) Play.Send (pc, "OnKey", k, 0.1f);
 		Play.Send (pc, "OnEnter", null, 0.5f);
-		Assert.True (Shown (pc + "/PassHint"));
+		Assert.True (Play.Shown (pc + "/PassHint"));
 		Engine.Run (2f);
 		Assert.Equal ("", Play.Text (pc + "/Input"));
 		foreach (string k in new[] { "9", "x", "1", "0" }) Play.Send (pc, "OnKey", k, 0.1f);
 		Assert.Equal ("910", Play.Text (pc + "/Input"));
 		Play.Send (pc, "OnEnter", null, 1f);
 		Assert.True (Data.GetEventFlg ("FLG_5DAY_SUCCESS_LOGIN"));
-		Assert.False (Shown (pc));
+		Assert.False (Play.Shown (pc));
 	}
 
 	// ---- 22 water jugs, colour memory, pipe puzzle, candy skip ----
@@ -99,7 +98,7 @@ public class PuzzleTests {
 	static List<int> WatchColours () {
 		var seen = new List<int> ();
 		int lit = 0;
-		for (int f = 0; f < 60 * 10 && !Shown ("EventCanvas/PREFAB_COLOR_BOX/Btn"); f++) {
+		for (int f = 0; f < 60 * 10 && !Play.Shown ("EventCanvas/PREFAB_COLOR_BOX/Btn"); f++) {
 			Engine.Step ();
 			int now = 0;
 			for (int c = 1; c <= 5; c++)
@@ -119,7 +118,7 @@ public class PuzzleTests {
 		Assert.Equal (5, colours.Count);
 		Play.Send (box, "OnColorBtn", colours[0] % 5 + 1, 0.1f);
 		Assert.True (Play.Has ("se: Sound/SE/28"));
-		Assert.False (Shown (box + "/Btn"));
+		Assert.False (Play.Shown (box + "/Btn"));
 		Engine.Run (2f);
 		colours = WatchColours ();
 		foreach (int c in colours) Play.Send (box, "OnColorBtn", c, 0.1f);
@@ -134,10 +133,10 @@ public class PuzzleTests {
 		Next ();
 		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 3);
 		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 3);
-		Assert.False (Shown ("EventCanvas/PREFAB_PC_GHOST"));
+		Assert.False (Play.Shown ("EventCanvas/PREFAB_PC_GHOST"));
 		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 3);
 		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 1);
-		Assert.True (Shown ("EventCanvas/PREFAB_PC_GHOST"));
+		Assert.True (Play.Shown ("EventCanvas/PREFAB_PC_GHOST"));
 		Engine.Run (4f);
 		Assert.True (Data.GetEventFlg ("FLG_5DAY_NIGHT_PUZZLE_CLEAR"));
 	}
@@ -151,10 +150,10 @@ public class PuzzleTests {
 		Data.ReduceMagatama (Data.GetAllMagatama ());
 		Data.AddFreeMagatama (4);
 		Play.Tap ("PanoramaView/" + touch);
-		if (Shown ("UICanvas/TouchMsg/Next")) Next ();
+		if (Play.Shown ("UICanvas/TouchMsg/Next")) Next ();
 		Play.Send ("EventCanvas/" + puzzle, "OnCandyClear");
-		Assert.True (Shown ("EventCanvas/PREFAB_REDUCE_MAGATAMA"));
-		Assert.False (Shown ("EventCanvas/" + pop));
+		Assert.True (Play.Shown ("EventCanvas/PREFAB_REDUCE_MAGATAMA"));
+		Assert.False (Play.Shown ("EventCanvas/" + pop));
 		Play.Send ("EventCanvas/PREFAB_REDUCE_MAGATAMA", "DestoryPrefab");
 		Data.AddFreeMagatama (3);
 		Play.Send ("EventCanvas/" + puzzle, "OnCandyClear");
@@ -224,7 +223,7 @@ public class PuzzleTests {
 		Next ();
 		Input.acceleration = new Vector3 (1, 0, 0);
 		Engine.Run (3f);
-		Assert.True (Shown ("EventCanvas/PREFAB_PENCIL"));
+		Assert.True (Play.Shown ("EventCanvas/PREFAB_PENCIL"));
 		Input.acceleration = new Vector3 (-1, 0, 0);
 		Engine.Run (12f);
 		Input.acceleration = Vector3.zero;
@@ -264,7 +263,7 @@ public class PuzzleTests {
 		Engine.Run (3f);
 		Next (2);
 		Engine.Run (8f);
-		Assert.True (Shown ("UICanvas/PREFAB_CREDIT_ENDING/NumPer"));
+		Assert.True (Play.Shown ("UICanvas/PREFAB_CREDIT_ENDING/NumPer"));
 		Assert.Equal (16, Play.Find ("UICanvas/PREFAB_CREDIT_ENDING/Num").GetComponent<NumSprite> ().Value);
 		Assert.True (Play.Has ("analytics: event AchievementRate/Rate/16%"));
 	}
@@ -293,13 +292,13 @@ public class PuzzleTests {
 		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_BUS_STOP");
 		Next ();
 		const string pop = "SpecialCanvas/PREFAB_POPUP_HORROR";
-		Assert.False (Shown (pop + "/Popup6"));
+		Assert.False (Play.Shown (pop + "/Popup6"));
 		Play.Send (pop, "StartHorror", null, 5f);
-		Assert.True (Shown (pop + "/Popup6"));
-		Assert.True (Shown (pop + "/Black"));
+		Assert.True (Play.Shown (pop + "/Popup6"));
+		Assert.True (Play.Shown (pop + "/Black"));
 		Assert.True (Play.Has ("se: Sound/SE/52"));
 		Engine.Run (3.5f);
-		Assert.False (Shown (pop));
+		Assert.False (Play.Shown (pop));
 		Assert.True (Data.GetEventFlg ("FLG_HORROR_CLASS_ROOM_POPUP"));
 	}
 
@@ -326,10 +325,10 @@ public class PuzzleTests {
 	[Fact]
 	public void WhiteRoomReturnsToTheNightLibraryAndAGhostShakes () {
 		Play.At ("SCENE_HORROR_ROOM");
-		Assert.True (Shown ("EventCanvas/PREFAB_WHITE_ROOM"));
+		Assert.True (Play.Shown ("EventCanvas/PREFAB_WHITE_ROOM"));
 		Engine.Run (13f);
 		Assert.Equal ("SCENE_LIBRARY_4DAY_NIGHT_SEACH", Data.SceneString);
-		Assert.True (Shown ("PanoramaView/Library"));
+		Assert.True (Play.Shown ("PanoramaView/Library"));
 
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
 		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_VENDING_MACHINE", 0.2f);
@@ -361,7 +360,7 @@ public class PuzzleTests {
 		Play.Send (share, "OnTwitter", "ED");
 		Assert.True (Play.Has ("analytics: event SNS/Share/Twitter"));
 		IT_Gesture.MultiTap (new Vector2 (-100, -300), 1);
-		Assert.True (Shown (share + "/Review/ReviewBtn"));
+		Assert.True (Play.Shown (share + "/Review/ReviewBtn"));
 		Play.Send (share + "/Review", "OnDecisionEvaluation");
 		Play.Send ("UICanvas/PREFAB_REVIEW_MAIL", "OnYes");
 		Assert.True (Engine.Records.Exists (r => r.StartsWith ("url: mailto:")));
@@ -403,7 +402,7 @@ public class PuzzleTests {
 		const string pop = "EventCanvas/PREFAB_PICTURE_POP";
 		Assert.Equal ("この絵を額縁に飾りますか？", Play.Text (pop + "/Text"));
 		Play.Send (pop + "/Right", "OnSelectNoOnBackBtn", null, 1f);
-		Assert.False (Shown (pop));
+		Assert.False (Play.Shown (pop));
 		Play.Tap ("PanoramaView/Playroom/EVENT_PLAYROOM_FRAME");
 		Play.Send (pop, "DestoryPrefabAndNextEvent", null, 3f);
 		Assert.True (Data.GetEventFlg ("FLG_ED_FRAME_MISS"));
@@ -449,6 +448,6 @@ public class PuzzleTests {
 		Assert.Equal ("SCENE_CLASS_ROOM_2DAY", Data.SceneString);
 		Engine.Run (8f);
 		Play.Send ("Manager", "OnStartContinue", null, 4f);
-		Assert.True (Shown ("PanoramaView/ClassRoom"));
+		Assert.True (Play.Shown ("PanoramaView/ClassRoom"));
 	}
 }

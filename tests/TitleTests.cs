@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -185,7 +184,7 @@ public class TitleTests {
 		Title ();
 		Play.Send ("Manager", "DisplayShop");
 		Play.Send (Shop, "OnPurchase", 2);
-		Assert.True (WaitFor (() => PlayerPrefs.GetString ("user_id") != ""));
+		Assert.True (Play.WaitFor (() => PlayerPrefs.GetString ("user_id") != ""));
 		Assert.DoesNotContain (Engine.Records, r => r.StartsWith ("store: purchase"));
 		Play.Send (Shop, "OnPurchase", 6);
 		Play.Send (Shop + "/NotAdPurchasePop", "OnRestore");
@@ -194,7 +193,7 @@ public class TitleTests {
 		AndroidInAppPurchaseManager.Client.Inventory.MarkPurchasedForTest ("detective_not_ad");
 		Play.Send (Shop + "/NotAdPurchasePop", "OnRestore");
 		Assert.True (GameData.Instance.IsPurchaseAds);
-		Assert.True (WaitFor (() => GameObject.Find ("UICanvas/RestoreSuccessPop(Clone)") != null));
+		Assert.True (Play.WaitFor (() => GameObject.Find ("UICanvas/RestoreSuccessPop(Clone)") != null));
 		Assert.Null (GameObject.Find (Shop));
 	}
 
@@ -252,11 +251,5 @@ public class TitleTests {
 		go.transform.SetParent (GameObject.Find ("UICanvas").transform, false);
 		go.SendMessage (method);
 		Engine.Run (0.2f);
-	}
-
-	static bool WaitFor (Func<bool> done) {
-		var clock = Stopwatch.StartNew ();
-		while (!done () && clock.Elapsed.TotalSeconds < 5) Engine.Run (0.1f);
-		return done ();
 	}
 }
