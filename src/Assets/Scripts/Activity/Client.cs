@@ -101,8 +101,7 @@ public class Client : MonoBehaviour {
 	}
 
 	private string GetServerUrl () {
-		TextAsset setting = Resources.Load<TextAsset> ("Settings/ServerUrl");
-		string url = (null != setting) ? setting.text.Trim () : "http://127.0.0.1:18080/";
+		string url = Resources.Load<TextAsset> ("Settings/ServerUrl").text.Trim ();
 		return url.EndsWith ("/") ? url : url + "/";
 	}
 }

@@ -85,7 +85,6 @@ public class SoundManager : MonoBehaviour {
 		isFadeOut = false;
 		bgmSource.clip = clip;
 		bgmSource.volume = bgmVol;
-		bgmSource.loop = true;
 		bgmSource.Play ();
 	}
 
