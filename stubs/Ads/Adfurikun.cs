@@ -1,6 +1,5 @@
 // Stand-in for the Adfurikun ad SDK (Android plug-in) behind AdfrikunScript: banner, native, interstitial and reward-movie ads, answered on the engine's frames.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>Banner ad at the bottom of the screen.</summary>
@@ -60,7 +59,7 @@ public static class AdfurikunInterstitial
 	{
 		AdfurikunFrames.Hook();
 		Engine.Record("ad", "interstitial show " + index);
-		AdfurikunFrames.Later(CloseFrames, () => {
+		Engine.Later(CloseFrames, () => {
 			Engine.Record("ad", "interstitial close " + index);
 			if (onClose != null) onClose(index);
 		});
@@ -86,7 +85,7 @@ public static class AdfurikunMovieReward
 		playing = true;
 		Engine.Record("ad", "movie show");
 		if (onState != null) onState("start");
-		AdfurikunFrames.Later(MovieFrames, () => {
+		Engine.Later(MovieFrames, () => {
 			playing = false;
 			Engine.Record("ad", "movie finished");
 			if (onState != null) onState("finished");
@@ -96,39 +95,17 @@ public static class AdfurikunMovieReward
 	internal static void Reset() { playing = false; }
 }
 
-/// <summary>Runs the SDK's answers on later engine frames; drops everything on Engine.Reset.</summary>
+/// <summary>The SDK's answers run on later engine frames (Engine.Later); its state is dropped on Engine.Reset.</summary>
 static class AdfurikunFrames
 {
-	static List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
-
 	internal static void Hook()
 	{
-		Engine.OnFrame -= Tick;
-		Engine.OnFrame += Tick;
 		Engine.OnReset -= Reset;
 		Engine.OnReset += Reset;
 	}
 
-	internal static void Later(int frames, Action action)
-	{
-		pending.Add(new KeyValuePair<int, Action>(frames, action));
-	}
-
-	static void Tick()
-	{
-		if (pending.Count == 0) return;
-		List<KeyValuePair<int, Action>> now = pending;
-		pending = new List<KeyValuePair<int, Action>>();
-		foreach (KeyValuePair<int, Action> p in now)
-		{
-			if (p.Key <= 1) p.Value();
-			else pending.Add(new KeyValuePair<int, Action>(p.Key - 1, p.Value));
-		}
-	}
-
 	static void Reset()
 	{
-		pending.Clear();
 		AdfurikunBanner.Reset();
 		AdfurikunNative.Reset();
 		AdfurikunMovieReward.Reset();

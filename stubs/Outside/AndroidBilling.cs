@@ -53,10 +53,8 @@ public class AndroidInAppPurchaseManager {
 
 	public AndroidInventory Inventory { get; } = new AndroidInventory ();
 	public bool IsConnected { get; private set; }
-	readonly List<KeyValuePair<int, Action>> answers = new List<KeyValuePair<int, Action>> ();
 
 	static AndroidInAppPurchaseManager () {
-		Engine.OnFrame += () => instance?.Tick ();
 		Engine.OnReset += () => {
 			instance = null;
 			ActionBillingSetupFinished = null; ActionProductPurchased = null;
@@ -64,22 +62,12 @@ public class AndroidInAppPurchaseManager {
 		};
 	}
 
-	void Tick () {
-		var due = new List<Action> ();
-		for (int i = 0; i < answers.Count; i++) {
-			var a = answers[i];
-			if (a.Key <= 1) { due.Add (a.Value); answers.RemoveAt (i--); }
-			else answers[i] = new KeyValuePair<int, Action> (a.Key - 1, a.Value);
-		}
-		foreach (var a in due) a ();
-	}
-
 	void Answer (Func<BillingResult> make, Func<Action<BillingResult>> handler, string record) {
-		answers.Add (new KeyValuePair<int, Action> (AnswerFrames, () => {
+		Engine.Later (AnswerFrames, () => {
 			BillingResult r = make ();
 			Engine.Record ("store", record);
 			handler ()?.Invoke (r);
-		}));
+		});
 	}
 
 	public void LoadStore () { LoadStore (null); }

@@ -40,7 +40,15 @@ namespace UnityEngine {
 			Resources.cache.Clear ();
 			PlayerPrefs.Drop ();
 			Records.Clear ();
+			later.Clear ();
 			OnReset?.Invoke ();
+		}
+
+		static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>> ();
+
+		/// <summary>Runs an action that many frames from now, as a plug-in answers (the store, the ad network); Reset drops it.</summary>
+		internal static void Later (int frames, Action action) {
+			later.Add (new KeyValuePair<int, Action> (frames, action));
 		}
 
 		public static void Run (float seconds) {
@@ -63,6 +71,10 @@ namespace UnityEngine {
 				Each ("Update");
 				foreach (var b in behaviours.ToArray ()) if (!b.destroyed) b.StepCoroutines ();
 				foreach (var b in behaviours.ToArray ()) if (!b.destroyed) b.StepInvokes ();
+				if (later.Count > 0) {
+					var now = later.ToArray (); later.Clear ();
+					foreach (var l in now) if (l.Key <= 1) Safe (l.Value); else later.Add (new KeyValuePair<int, Action> (l.Key - 1, l.Value));
+				}
 				if (OnFrame != null) foreach (Action a in OnFrame.GetInvocationList ()) Safe (a);
 				Each ("LateUpdate");
 				for (int pass = 0; pass < 100; pass++) {
