@@ -62,6 +62,16 @@ static class Program {
 			Engine.Run (Number (w, 1));
 			Console.WriteLine ($"waited {Number (w, 1).ToString (CultureInfo.InvariantCulture)} s (scene {SceneManager.GetActiveScene ().name})");
 			return;
+		case "click": {
+			GameObject go = Find (rest);
+			if (go == null) return;
+			IPointerClickHandler click = go.GetComponent<IPointerClickHandler> ();
+			if (click == null) { Console.WriteLine ("no Button or Toggle on " + rest); return; }
+			click.OnPointerClick (new PointerEventData ());
+			Toggle toggle = go.GetComponent<Toggle> ();
+			Console.WriteLine ("clicked " + rest + (toggle == null ? "" : toggle.isOn ? " (on)" : " (off)"));
+			break;
+		}
 		case "send": Send (w); break;
 		case "tap": {
 			GameObject go = Find (rest);
@@ -90,7 +100,7 @@ static class Program {
 			break;
 		case "show": Show (rest); return;
 		default:
-			Console.WriteLine ("commands: wait S | send PATH METHOD [ARG] | tap PATH | press PATH | release PATH | drag X1 Y1 X2 Y2 | tilt X | key NAME | show [PATH] | quit");
+			Console.WriteLine ("commands: wait S | click PATH | send PATH METHOD [ARG] | tap PATH | press PATH | release PATH | drag X1 Y1 X2 Y2 | tilt X | key NAME | show [PATH] | quit");
 			return;
 		}
 		Engine.Run (AfterCommand);

@@ -52,6 +52,12 @@ public static class Play {
 		return go;
 	}
 
+	/// <summary>A click on a view's Button or Toggle, as the host's click: runs the calls the view holds.</summary>
+	public static void Click (string path, float wait = 0.5f) {
+		Find (path).GetComponent<UnityEngine.EventSystems.IPointerClickHandler> ().OnPointerClick (new UnityEngine.EventSystems.PointerEventData ());
+		Engine.Run (wait);
+	}
+
 	public static void Send (string path, string method, object arg = null, float wait = 0.5f) {
 		if (arg == null) Find (path).SendMessage (method); else Find (path).SendMessage (method, arg);
 		Engine.Run (wait);

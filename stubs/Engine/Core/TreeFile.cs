@@ -123,6 +123,19 @@ namespace UnityEngine {
 				if (!objs.TryGetValue (key, out var g)) throw new ArgumentException ("no object " + s + " in the file");
 				return t == typeof (GameObject) ? g : g.GetComponent (t) ?? throw new ArgumentException ("no " + t.Name + " on " + s);
 			}
+			if (typeof (Events.UnityEventBase).IsAssignableFrom (t)) {	// "PATH:Component.Method ARG; PATH2:GameObject.SetActive false"
+				var e = (Events.UnityEventBase)Activator.CreateInstance (t);
+				foreach (var call in s.Split (';').Select (x => x.Trim ()).Where (x => x != "")) {
+					int colon = call.IndexOf (':'), dot = call.IndexOf ('.', colon), space = call.IndexOf (' ', dot);
+					e.persistentCalls.Add (new Events.PersistentCall {
+						target = (GameObject)Parse (call.Substring (0, colon), typeof (GameObject), objs),
+						component = call.Substring (colon + 1, dot - colon - 1),
+						method = space < 0 ? call.Substring (dot + 1) : call.Substring (dot + 1, space - dot - 1),
+						argument = space < 0 ? null : call.Substring (space + 1)
+					});
+				}
+				return e;
+			}
 			if (typeof (Object).IsAssignableFrom (t)) return Resources.Placeholder (t, s, null);
 			if (t.IsValueType) {
 				var n = s.Split (',').Select (x => float.Parse (x.Trim (), CultureInfo.InvariantCulture)).ToList ();
