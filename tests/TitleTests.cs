@@ -156,11 +156,18 @@ public class TitleTests {
 		Assert.True (Play.Has ("url: market://details?id=com.example.playroom"));
 		Pop ("Prefabs/ED/PREFAB_REVIEW_MAIL", "OnYes");
 		Assert.Contains (Engine.Records, r => r.StartsWith ("url: mailto:support%40playroom.example") && r.Contains (WWW.EscapeURL ("ID:u77")));
-		string boy = "PanoramaView/Library/EVENT_4DAY_LIBRARY_BOY";	// a link inside an event
-		Play.Find (boy).GetComponent<TouchScript.Gestures.TapGesture> ().Tap ();
-		Play.Send (boy, "LinkMueitou");
+		GameData.Instance.SetEventFlg ("FLG_2DAY_INTRO_STORY");	// a link inside an event: the class room's poster
+		Play.Enter ("SCENE_CLASS_ROOM_2DAY");
+		string poster = "EventCanvas/PREFAB_MUEITOU_POSTER";
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_POSTER");
+		Play.Click (poster + "/Close");
+		Assert.False (Play.Shown (poster));
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_POSTER");
+		Assert.False (Play.Has ("url: market://details?id=app.example.mueitou"));
+		Play.Click (poster + "/Link");
 		Assert.True (Play.Has ("url: market://details?id=app.example.mueitou"));
-		Assert.Null (GameObject.Find ("PanoramaView/Library"));
+		Assert.False (Play.Shown (poster));
+		Assert.True (GameData.Instance.CanTouchFlg);
 	}
 
 	[Fact]	// job 8
@@ -204,16 +211,20 @@ public class TitleTests {
 		GameData.Instance.SceneString = "SCENE_LIBRARY_3DAY";
 		GameData.Instance.SaveSlot ();
 		GameData.Instance.SceneString = "SCENE_CLASS_ROOM_2DAY";
-		Play.Send ("UICanvas", "OnSaveLoad");
+		Play.Click ("UICanvas/TitileBtn/Load");
 		Play.Send ("UICanvas/SavedataLoadPop", "OnYes", null, 4f);
 		Assert.Equal ("SCENE_LIBRARY_3DAY", GameData.Instance.SceneString);
 		Assert.NotNull (GameObject.Find ("PanoramaView/Library"));
 		Title ();
-		Play.Send ("UICanvas", "OnNewGame");
+		GameData.Instance.SetEventFlg ("FLG_2DAY_INTRO_STORY");
+		GameData.Instance.SetItemFlg ("item_ruler");
+		Play.Click ("UICanvas/TitileBtn/NewGame");
 		Play.Send ("UICanvas/NewGamePop", "OnSkip", null, 3f);
 		Assert.Equal ("Black", SceneManager.GetActiveScene ().name);
 		Assert.Equal ("SCENE_WAREHOUSE_FIRST", GameData.Instance.SceneString);
 		Assert.NotNull (GameObject.Find ("PanoramaView/Warehouse"));
+		Assert.False (GameData.Instance.GetEventFlg ("FLG_2DAY_INTRO_STORY"));
+		Assert.False (GameData.Instance.GetHasItem ("item_ruler"));
 	}
 
 	[Fact]	// rule: without the no-ad pack the save popup sends to the shop

@@ -13,6 +13,7 @@ public class SkipScript : MonoBehaviour {
 		FadeOut.name = "FADE_OUT";
 		FadeOut.transform.SetParent(GameObject.Find ("SpecialCanvas").transform, false);
 
+		GameData.Instance.InitAllData();
 		GameData.Instance.SceneString = "SCENE_WAREHOUSE_FIRST";
 
 		Observable
