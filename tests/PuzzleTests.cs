@@ -400,11 +400,12 @@ public class PuzzleTests {
 		Data.SetItem = "item_picture_dogroom";
 		Play.Tap ("PanoramaView/Playroom/EVENT_PLAYROOM_FRAME");
 		const string pop = "EventCanvas/PREFAB_PICTURE_POP";
-		Assert.Equal ("この絵を額縁に飾りますか？", Play.Text (pop + "/Text"));
-		Play.Send (pop + "/Right", "OnSelectNoOnBackBtn", null, 1f);
+		Assert.Equal ("イヌの絵を飾りますか？", Play.Text (pop + "/Text"));
+		Play.Click (pop + "/Right", 1f);
 		Assert.False (Play.Shown (pop));
+		Assert.Equal ("", Data.GetPictureDic ()["1"]);
 		Play.Tap ("PanoramaView/Playroom/EVENT_PLAYROOM_FRAME");
-		Play.Send (pop, "DestoryPrefabAndNextEvent", null, 3f);
+		Play.Click (pop + "/Left", 3f);
 		Assert.True (Data.GetEventFlg ("FLG_ED_FRAME_MISS"));
 		Assert.Equal ("SCENE_ED_FRAME_MISS", Data.SceneString);
 
@@ -412,8 +413,9 @@ public class PuzzleTests {
 		Data.SetItemFlg ("item_picture_playroom");
 		Data.SetItem = "item_picture_playroom";
 		Play.Tap ("PanoramaView/Playroom/EVENT_PLAYROOM_FRAME");
-		Play.Send (pop, "DestoryPrefabAndNextEvent", null, 3f);
+		Play.Click (pop + "/Left", 3f);
 		Assert.Equal ("SCENE_ED_FRAME_CLEAR", Data.SceneString);
+		Assert.Equal ("item_picture_playroom", Data.GetPictureDic ()["1"]);
 	}
 
 	// ---- 28 analytics, 29 save and resume ----

@@ -1161,6 +1161,18 @@ public class EventManager : MonoBehaviour
 			return;
 		}
 		obj.name = prefabName;
+		SetPicturePopupScript picturePop = obj.GetComponent<SetPicturePopupScript> ();
+		if (null != picturePop) {
+			picturePop.SetPicture ();
+			picturePop.func = isYes => {
+				if (isYes) {
+					GameData.Instance.SetPictureDic ("1", GameData.Instance.SetItem);
+					AdvanceEvent ();
+				} else {
+					EndEvent (string.Empty, string.Empty);
+				}
+			};
+		}
 
 		//親指定なしはEventCanvasに入れる
 		if (string.Empty == parentInfo) {
