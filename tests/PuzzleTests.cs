@@ -268,18 +268,35 @@ public class PuzzleTests {
 		Assert.True (Play.Has ("analytics: event AchievementRate/Rate/16%"));
 	}
 
+	static void Shelve (string book, int shelf) {	// the book used from the item menu, then its shelf tapped
+		Data.SetItem = book;
+		Play.Click ("EventCanvas/PREFAB_BOOKSHELF/" + shelf);
+	}
+
 	[Fact]
-	public void BookshelfCheckPassesOnlyWithEveryBookOnItsShelf () {
+	public void BookshelfViewShelvesTheBookInUseAndChecksOnceFourStand () {
 		Play.At ("SCENE_LIBRARY_3DAY", "FLG_3DAY_INTRO_STORY", "FLG_3DAY_GET_LIBRARY_FILE");
-		string[] books = { "item_book_pizza", "item_book_keikoto", "", "", "item_book_cat", "item_book_torisara" };
-		for (int i = 0; i < 6; i++) Data.SetBookShelfBook (i, books[i]);
-		Play.Tap ("PanoramaView/Library/EVENT_3DAY_BOOKSHELF", 3f);
+		Play.Tap ("PanoramaView/Library/EVENT_3DAY_BOOKSHELF", 2f);
+		Shelve ("item_book_cat", 3);
+		Shelve ("item_book_cat", 0);	// a book stands on one shelf only
+		Assert.Equal ("", Play.Text ("EventCanvas/PREFAB_BOOKSHELF/3/Text"));
+		Assert.Equal ("猫の本", Play.Text ("EventCanvas/PREFAB_BOOKSHELF/0/Text"));
+		Shelve ("item_book_pizza", 1);
+		Shelve ("item_book_keikoto", 2);
+		Assert.False (Data.GetEventFlg ("FLG_HORROR_LIBRARY_SHELF"));
+		Shelve ("item_book_torisara", 3);
+		Assert.True (Play.Has ("se: Sound/SE/52"));
 		Assert.True (Data.GetEventFlg ("FLG_HORROR_LIBRARY_SHELF"));
-		Assert.False (Data.GetEventFlg ("FLG_3DAY_END_BOOK_SORT"));
+		Assert.Equal ("本が一斉に棚から落ちた…並べ方が違うようだ。", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
+		Assert.Equal ("", Play.Text ("EventCanvas/PREFAB_BOOKSHELF/0/Text"));	// the books fell
 		Next ();
-		Data.SetBookShelfBook (4, "item_book_torisara");
-		Data.SetBookShelfBook (5, "item_book_cat");
-		Play.Tap ("PanoramaView/Library/EVENT_3DAY_BOOKSHELF", 3f);
+		Assert.False (Play.Shown ("EventCanvas/PREFAB_BOOKSHELF"));
+		Play.Tap ("PanoramaView/Library/EVENT_3DAY_BOOKSHELF", 2f);
+		Shelve ("item_book_pizza", 0);
+		Shelve ("item_book_keikoto", 1);
+		Shelve ("item_book_torisara", 4);
+		Shelve ("item_book_cat", 5);
+		Engine.Run (3f);
 		Assert.True (Data.GetEventFlg ("FLG_3DAY_END_BOOK_SORT"));
 		Assert.Equal ("SCENE_LIBRARY_3DAY_AFTER_SCHOOL_SEACH_END", Data.SceneString);
 	}
