@@ -233,6 +233,28 @@ public class GameTests {
 		Assert.True (Data.CanTouchFlg);
 	}
 
+	// job 16: the files got in the table's order, unread ones new; one opens large and is read
+	[Fact]
+	public void ArchiveListsTheFilesGotAndOpensOneLarge () {
+		const string Pop = "UICanvas/ArchivePop";
+		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY");
+		Data.SetArchiveGet ("archive_sakura_diary");
+		Data.SetArchiveGet ("archive_seat_chart");
+		Play.Send ("UICanvas", "OnArchive");
+		Assert.Equal (new[] { "archive_seat_chart", "archive_sakura_diary", "file_return_warehouse_memo", "file_ghoulian_1" },
+			Play.Find (Pop + "/List").transform.Cast<Transform> ().Select (t => t.name).ToArray ());
+		Assert.Equal ("archive_sakura_diary", Play.Find (Pop + "/List/archive_sakura_diary").GetComponent<Image> ().sprite.name);
+		Play.Click (Pop + "/List/archive_sakura_diary");
+		Assert.Equal ("archive_sakura_diary", Play.Find (Pop + "/File/Image").GetComponent<Image> ().sprite.name);
+		Assert.False (Play.Shown (Pop + "/List"));
+		Play.Click (Pop + "/File/Back");
+		Play.Click (Pop + "/Close");
+		Assert.False (Play.Shown (Pop));
+		Play.Send ("UICanvas", "OnArchive");
+		Assert.False (Play.Shown (Pop + "/List/archive_sakura_diary/New"));
+		Assert.True (Play.Shown (Pop + "/List/archive_seat_chart/New"));
+	}
+
 	static string[] Hints () =>
 		Play.Find ("UICanvas/HintPop/List/HintList/Content").transform.Cast<Transform> ().Select (t => t.name).ToArray ();
 
