@@ -172,10 +172,10 @@ public class TitleTests {
 		Assert.True (Play.Find (Shop + "/Shop").activeSelf);
 		Assert.Equal ("¥ 120", Play.Text (Shop + "/Shop/Scroll/Viewport/Content/1/Price"));
 		Assert.Equal ("¥ 360", Play.Text (Shop + "/Shop/Scroll/Viewport/Content/Ad/Price"));
-		Play.Send (Shop, "OnPurchase", 1);
+		Play.Click (Shop + "/Shop/Scroll/Viewport/Content/1");
 		Assert.True (Play.Has ("store: purchase detective_candy_5: not paid"));
 		Assert.Equal (candy, GameData.Instance.GetAllMagatama ());
-		Play.Send (Shop, "OnCloseShop");
+		Play.Click (Shop + "/Shop/Close");
 		Assert.Null (GameObject.Find (Shop));
 	}
 
@@ -183,10 +183,10 @@ public class TitleTests {
 	public void BuyingWithoutAnAccountMakesOneAndTheNoAdPackRestoresOnlyWhenBought () {
 		Title ();
 		Play.Send ("Manager", "DisplayShop");
-		Play.Send (Shop, "OnPurchase", 2);
+		Play.Click (Shop + "/Shop/Scroll/Viewport/Content/2");
 		Assert.True (Play.WaitFor (() => PlayerPrefs.GetString ("user_id") != ""));
 		Assert.DoesNotContain (Engine.Records, r => r.StartsWith ("store: purchase"));
-		Play.Send (Shop, "OnPurchase", 6);
+		Play.Click (Shop + "/Shop/Scroll/Viewport/Content/Ad");
 		Play.Send (Shop + "/NotAdPurchasePop", "OnRestore");
 		Assert.True (Play.Find (Shop + "/NotAdPurchasePop/NoPurchase").activeSelf);
 		Assert.False (GameData.Instance.IsPurchaseAds);
