@@ -245,11 +245,11 @@ public class GameTests {
 		Assert.Equal (new[] { "1", "2", "13" }, Hints ());
 		Play.Send ("UICanvas/HintPop/List/HintList/Content/1", "OnBtn");
 		Assert.Equal ("×1", Play.Text ("UICanvas/HintPop/MagatamaPop/PopText/Count"));
-		Play.Send ("UICanvas/HintPop", "OnMagatamaReleaseSelectBtn", true);
+		Play.Click ("UICanvas/HintPop/MagatamaPop/MagatamaSelectBtn/YES");
 		Assert.Equal (0, Data.GetAllMagatama ());
 		Assert.True (Data.IsHintRelease ("1"));
 		Assert.StartsWith ("サクラの落とし物は", Play.Text ("UICanvas/HintPop/Contents/Text"));
-		Play.Send ("UICanvas/HintPop", "OnCloseHintContents");
+		Play.Click ("UICanvas/HintPop/Contents/Back");
 		Assert.False (Play.Shown ("UICanvas/HintPop/List/HintList/Content/1/Count"));
 		Play.Send ("UICanvas/HintPop/List/HintList/Content/1", "OnBtn");
 		Assert.True (Play.Shown ("UICanvas/HintPop/Contents"));
@@ -257,8 +257,26 @@ public class GameTests {
 		Play.Send ("UICanvas/HintPop/List/HintList/Content/2", "OnBtn");
 		Assert.True (Play.Shown ("UICanvas/HintPop/MagatamaPop/ShopBtn"));
 		Assert.False (Play.Shown ("UICanvas/HintPop/MagatamaPop/MagatamaSelectBtn"));
-		Play.Send ("UICanvas/HintPop", "OnShop");
+		Play.Click ("UICanvas/HintPop/MagatamaPop/ShopBtn/Shop");
 		Assert.True (Play.Shown ("UICanvas/HintPop/Shop"));
+	}
+
+	// jobs 8 and 17: the store's prices come while the hint popup's shop is still hidden; a bought no-ad pack takes the ads down at once
+	[Fact]
+	public void TheHintPopupsShopHasStorePricesAndTheNoAdPackStopsTheAds () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		PlayerPrefs.SetString ("user_id", "u17");
+		Play.Send ("UICanvas", "OnHint");
+		Play.Click ("UICanvas/HintPop/List/Shop");
+		string shop = "UICanvas/HintPop/Shop/Scroll/Viewport/Content/";
+		Assert.Equal (new[] { "¥ 120", "¥ 240", "¥ 360", "¥ 480", "¥ 600", "¥ 360" }, new[] { "1", "2", "3", "4", "5", "Ad" }.Select (n => Play.Text (shop + n + "/Price")));
+		AndroidInAppPurchaseManager.Client.Inventory.MarkPurchasedForTest ("detective_not_ad");
+		Play.Click (shop + "Ad");
+		Engine.Records.Clear ();
+		Play.Send ("UICanvas/HintPop/NotAdPurchasePop", "OnYes", null, 0f);
+		Assert.True (Data.IsPurchaseAds);
+		Assert.True (Play.Has ("ad: banner hide 0"));
+		Assert.True (Play.Has ("ad: native hide"));
 	}
 
 	// job 17: filtering by place, scene, flags and clears; free candy first, the paid rest to the server

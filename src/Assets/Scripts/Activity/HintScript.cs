@@ -372,18 +372,18 @@ public class HintScript : MonoBehaviour {
 		}
 		UnityEngine.Debug.Log("SetItemPriceAndroid");
 		if (Magatama5 == tpl) {
-			GameObject.Find("UICanvas/HintPop/Shop/Scroll/Viewport/Content/1/Price").GetComponent<Text>().text = "¥ " + price.ToString();
+			GameObject.Find("UICanvas/HintPop").transform.Find("Shop/Scroll/Viewport/Content/1/Price").GetComponent<Text>().text = "¥ " + price.ToString();
 		} else if (Magatama11 == tpl) {
-			GameObject.Find("UICanvas/HintPop/Shop/Scroll/Viewport/Content/2/Price").GetComponent<Text>().text = "¥ " + price.ToString();
+			GameObject.Find("UICanvas/HintPop").transform.Find("Shop/Scroll/Viewport/Content/2/Price").GetComponent<Text>().text = "¥ " + price.ToString();
 		} else if (Magatama18 == tpl) {
-			GameObject.Find("UICanvas/HintPop/Shop/Scroll/Viewport/Content/3/Price").GetComponent<Text>().text = "¥ " + price.ToString();
+			GameObject.Find("UICanvas/HintPop").transform.Find("Shop/Scroll/Viewport/Content/3/Price").GetComponent<Text>().text = "¥ " + price.ToString();
 		} else if (Magatama28 == tpl) {
-			GameObject.Find("UICanvas/HintPop/Shop/Scroll/Viewport/Content/4/Price").GetComponent<Text>().text = "¥ " + price.ToString();
+			GameObject.Find("UICanvas/HintPop").transform.Find("Shop/Scroll/Viewport/Content/4/Price").GetComponent<Text>().text = "¥ " + price.ToString();
 		} else if (Magatama40 == tpl) {
-			GameObject.Find("UICanvas/HintPop/Shop/Scroll/Viewport/Content/5/Price").GetComponent<Text>().text = "¥ " + price.ToString();
+			GameObject.Find("UICanvas/HintPop").transform.Find("Shop/Scroll/Viewport/Content/5/Price").GetComponent<Text>().text = "¥ " + price.ToString();
 		} else if (NotAd == tpl) {
-			if (null != GameObject.Find("UICanvas/HintPop/Shop/Scroll/Viewport/Content/Ad/Price")) {
-				GameObject.Find("UICanvas/HintPop/Shop/Scroll/Viewport/Content/Ad/Price").GetComponent<Text>().text = "¥ " + price.ToString();
+			if (null != GameObject.Find("UICanvas/HintPop").transform.Find("Shop/Scroll/Viewport/Content/Ad/Price")) {
+				GameObject.Find("UICanvas/HintPop").transform.Find("Shop/Scroll/Viewport/Content/Ad/Price").GetComponent<Text>().text = "¥ " + price.ToString();
 			}
 		}
 	}
