@@ -170,11 +170,31 @@ public class GameTests {
 		Engine.Run (1f);
 		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_BLACKBOARD");
 		Assert.False (Play.Shown ("UICanvas/TouchMsg/Next"));
-		Play.Send ("EventCanvas/PREFAB_QUESTION_DAILY/2", "QuestionAnswer", "EVENT_2DAY_ANSWER_DAILY_OK", 2f);
+		Play.Click ("EventCanvas/PREFAB_QUESTION_DAILY/1", 2f);
+		Assert.StartsWith ("違うみたい", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
+		Assert.False (Data.GetEventFlg ("FLG_2DAY_ANSWER_DAILY"));
+		Play.Click ("UICanvas/TouchMsg/Next", 1f);
+		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_BLACKBOARD");
+		Play.Click ("EventCanvas/PREFAB_QUESTION_DAILY/2", 2f);
 		Assert.True (Data.GetEventFlg ("FLG_2DAY_ANSWER_DAILY"));
 		Assert.StartsWith ("日直は愛梨", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
 		Engine.Run (1f);
 		Assert.Null (GameObject.Find ("EventCanvas/PREFAB_QUESTION_DAILY"));
+	}
+
+	// a yes/no question's own view: each button runs its answer's event
+	[Fact]
+	public void StaffRoomTvQuestionYesTurnsItOffAndNoWatchesToTheBadEnd () {
+		const string tv = "PanoramaView/StaffRoom/EVENT_4DAY_NIGHT_TV";
+		Play.At ("SCENE_STAFF_ROOM_4DAY_NIGHT_SEACH", "FLG_4DAY_NIGHT_STORY");
+		Play.Tap (tv);
+		Play.Click ("EventCanvas/PREFAB_QUESTION_TV/1", 2f);
+		Assert.True (Data.GetEventFlg ("FLG_HORROR_STAFF_ROOM_TV_GHOST"));
+		Play.At ("SCENE_STAFF_ROOM_4DAY_NIGHT_SEACH", "FLG_4DAY_NIGHT_STORY");
+		Play.Tap (tv);
+		Play.Click ("EventCanvas/PREFAB_QUESTION_TV/2", 5f);
+		Assert.False (Data.GetEventFlg ("FLG_HORROR_STAFF_ROOM_TV_GHOST"));
+		Assert.Equal ("SCENE_STAFF_ROOM_BAT_END", Data.SceneString);
 	}
 
 	// job 15
@@ -325,12 +345,12 @@ public class GameTests {
 		Assert.False (Play.Find ("UICanvas/MapPop/MAP_1F/StaffRoom").GetComponent<Button> ().interactable);
 		Assert.True (Play.Find ("UICanvas/MapPop/MAP_1F/Library").GetComponent<Button> ().interactable);
 		Assert.False (Play.Find ("UICanvas/MapPop/1F").GetComponent<Button> ().interactable);
-		Play.Send ("UICanvas/MapPop", "OnFloorBtn", 2);
+		Play.Click ("UICanvas/MapPop/2F");
 		Assert.Null (GameObject.Find ("UICanvas/MapPop/MAP_1F"));
 		Assert.True (Play.Find ("UICanvas/MapPop/MAP_2F/ClassRoom").GetComponent<Button> ().interactable);
 		Assert.False (Play.Find ("UICanvas/MapPop/MAP_2F/PCRoom").GetComponent<Button> ().interactable);
-		Play.Send ("UICanvas/MapPop", "OnFloorBtn", 1);
-		Play.Send ("UICanvas/MapPop/MAP_1F", "PushFloorButton", "Library", 0.02f);
+		Play.Click ("UICanvas/MapPop/1F");
+		Play.Click ("UICanvas/MapPop/MAP_1F/Library", 0.02f);
 		Assert.True (Play.Has ("ad: interstitial show 1"));
 		Assert.NotNull (GameObject.Find ("PanoramaView/StaffRoom"));
 		Engine.Run (2f);
@@ -344,13 +364,13 @@ public class GameTests {
 		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY", "FLG_2DAY_GET_SEATCHART");
 		string dir = Application.persistentDataPath;
 		Data.SetItemFlg ("item_ruler");
-		Play.Find ("UICanvas").transform.FindChild ("SavePop").gameObject.SetActive (true);
-		Engine.Run (0.1f);
+		Play.Click ("UICanvas/Header/Save", 0.1f);
 		Assert.False (Data.CanPushUIFlg);	// the save tutorial holds the menus
-		Play.Send ("UICanvas/SavePop/Tutorial", "DestroyPrefab");
+		Play.Click ("UICanvas/SavePop/Tutorial/OK");
 		Assert.True (Data.CanPushUIFlg);
 		Assert.Null (GameObject.Find ("UICanvas/SavePop/Tutorial"));
-		Play.Send ("UICanvas/SavePop", "OnSave");
+		Play.Click ("UICanvas/SavePop/Yes");
+		Assert.False (Play.Shown ("UICanvas/SavePop"));
 		Data.InitAllData ();
 		Data.IsPurchaseAds = true;
 		Play.Boot ("Title", dir);

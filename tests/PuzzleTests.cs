@@ -29,7 +29,7 @@ public class PuzzleTests {
 
 	static void Dial (string prefab, params int[] code) {
 		for (int b = 0; b < 3; b++)
-			for (int i = 0; i < code[b]; i++) Play.Send ("EventCanvas/" + prefab, "OnButton", b + 1, 0.05f);
+			for (int i = 0; i < code[b]; i++) Play.Click ("EventCanvas/" + prefab + "/" + (b + 1), 0.05f);
 		Engine.Run (8f);
 	}
 
@@ -42,7 +42,7 @@ public class PuzzleTests {
 		Play.Tap ("PanoramaView/ClassRoom/EVENT_2DAY_LOCKER");
 		Dial ("PREFAB_LOCKER_KEY", 8, 3, 4);
 		Assert.False (Data.GetEventFlg ("FLG_2DAY_OPEN_LOCKER"));
-		Play.Send ("EventCanvas/PREFAB_LOCKER_KEY", "OnButton", 3, 8f);
+		Play.Click ("EventCanvas/PREFAB_LOCKER_KEY/3", 8f);
 		Assert.True (Data.GetEventFlg ("FLG_2DAY_OPEN_LOCKER"));
 		Assert.True (Data.GetHasItem ("item_ruler"));
 
@@ -59,14 +59,14 @@ public class PuzzleTests {
 		Play.At ("SCENE_PC_ROOM_5DAY", "FLG_5DAY_INTRO_STORY", "FLG_5DAY_PC_ON", "FLG_5DAY_PC_PASS_HINT_STORY");
 		Play.Tap ("PanoramaView/PCRoom/EVENT_5DAY_PC");
 		const string pc = "EventCanvas/PREFAB_PC_PASSWORD";
-		foreach (string k in new[] { "9", "1", "1" }) Play.Send (pc, "OnKey", k, 0.1f);
-		Play.Send (pc, "OnEnter", null, 0.5f);
+		foreach (string k in new[] { "9", "1", "1" }) Play.Click (pc + "/Key/" + k, 0.1f);
+		Play.Click (pc + "/Enter");
 		Assert.True (Play.Shown (pc + "/PassHint"));
 		Engine.Run (2f);
 		Assert.Equal ("", Play.Text (pc + "/Input"));
 		foreach (string k in new[] { "9", "x", "1", "0" }) Play.Send (pc, "OnKey", k, 0.1f);
 		Assert.Equal ("910", Play.Text (pc + "/Input"));
-		Play.Send (pc, "OnEnter", null, 1f);
+		Play.Click (pc + "/Enter", 1f);
 		Assert.True (Data.GetEventFlg ("FLG_5DAY_SUCCESS_LOGIN"));
 		Assert.False (Play.Shown (pc));
 	}
@@ -79,14 +79,14 @@ public class PuzzleTests {
 		Play.Tap ("PanoramaView/ClassRoom/EVENT_4DAY_WATER_QUESTION");
 		Next ();
 		const string w = "EventCanvas/PREFAB_WATER_QUESTION";
-		Play.Send (w, "OnCase", 10, 0.1f);
-		Play.Send (w, "OnCase", 10, 0.1f);
+		Play.Click (w + "/10", 0.1f);
+		Play.Click (w + "/10", 0.1f);
 		Assert.False (Play.Find (w + "/10/Mask").GetComponent<Image> ().enabled);
 		Assert.Equal ("水を移動する容器を選択してください。", Play.Text (w + "/Guide"));
 		int[] pours = { 10, 7, 7, 3, 3, 10, 7, 3, 3, 10, 7, 3, 10, 7, 7, 3 };
 		for (int i = 0; i < pours.Length; i += 2) {
-			Play.Send (w, "OnCase", pours[i], 0.1f);
-			Play.Send (w, "OnCase", pours[i + 1], 1.5f);
+			Play.Click (w + "/" + pours[i], 0.1f);
+			Play.Click (w + "/" + pours[i + 1], 1.5f);
 		}
 		Assert.True (Play.Find (w + "/7/5").GetComponent<Image> ().enabled);
 		Assert.False (Play.Find (w + "/7/6").GetComponent<Image> ().enabled);
@@ -116,12 +116,12 @@ public class PuzzleTests {
 		const string box = "EventCanvas/PREFAB_COLOR_BOX";
 		List<int> colours = WatchColours ();
 		Assert.Equal (5, colours.Count);
-		Play.Send (box, "OnColorBtn", colours[0] % 5 + 1, 0.1f);
+		Play.Click (box + "/Btn/" + (colours[0] % 5 + 1), 0.1f);
 		Assert.True (Play.Has ("se: Sound/SE/28"));
 		Assert.False (Play.Shown (box + "/Btn"));
 		Engine.Run (2f);
 		colours = WatchColours ();
-		foreach (int c in colours) Play.Send (box, "OnColorBtn", c, 0.1f);
+		foreach (int c in colours) Play.Click (box + "/Btn/" + c, 0.1f);
 		Engine.Run (5f);
 		Assert.True (Data.GetHasItem ("item_lost_article_key"));
 	}
@@ -131,11 +131,11 @@ public class PuzzleTests {
 		Play.At ("SCENE_PC_ROOM_5DAY_SEACH", "FLG_5DAY_SUCCESS_LOGIN", "FLG_5DAY_TEL_AKIHO", "FLG_5DAY_GET_USB");
 		Play.Tap ("PanoramaView/PCRoom/EVENT_5DAY_NIGHT_PC");
 		Next ();
-		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 3);
-		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 3);
+		Play.Click ("EventCanvas/PREFAB_PUZZLE/Piece/3");
+		Play.Click ("EventCanvas/PREFAB_PUZZLE/Piece/3");
 		Assert.False (Play.Shown ("EventCanvas/PREFAB_PC_GHOST"));
-		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 3);
-		Play.Send ("EventCanvas/PREFAB_PUZZLE", "OnPiece", 1);
+		Play.Click ("EventCanvas/PREFAB_PUZZLE/Piece/3");
+		Play.Click ("EventCanvas/PREFAB_PUZZLE/Piece/1");
 		Assert.True (Play.Shown ("EventCanvas/PREFAB_PC_GHOST"));
 		Engine.Run (4f);
 		Assert.True (Data.GetEventFlg ("FLG_5DAY_NIGHT_PUZZLE_CLEAR"));
@@ -151,13 +151,13 @@ public class PuzzleTests {
 		Data.AddFreeMagatama (4);
 		Play.Tap ("PanoramaView/" + touch);
 		if (Play.Shown ("UICanvas/TouchMsg/Next")) Next ();
-		Play.Send ("EventCanvas/" + puzzle, "OnCandyClear");
+		Play.Click ("EventCanvas/" + puzzle + "/Candy");
 		Assert.True (Play.Shown ("EventCanvas/PREFAB_REDUCE_MAGATAMA"));
 		Assert.False (Play.Shown ("EventCanvas/" + pop));
-		Play.Send ("EventCanvas/PREFAB_REDUCE_MAGATAMA", "DestoryPrefab");
+		Play.Click ("EventCanvas/PREFAB_REDUCE_MAGATAMA/Right");
 		Data.AddFreeMagatama (3);
-		Play.Send ("EventCanvas/" + puzzle, "OnCandyClear");
-		Play.Send ("EventCanvas/" + pop, "OnMagatamaYes", null, 5f);
+		Play.Click ("EventCanvas/" + puzzle + "/Candy");
+		Play.Click ("EventCanvas/" + pop + "/SelectBtn/YES", 5f);
 		Assert.Equal (2, Data.GetAllMagatama ());
 		Assert.True (Data.GetEventFlg (flag));
 		Assert.True (Play.Has ("analytics: event Hint/Release/No:" + hint));
@@ -352,22 +352,24 @@ public class PuzzleTests {
 		Assert.StartsWith ("達成への道 その", Play.Text (ed + "/HintTitle"));
 		Assert.NotEqual ("", Play.Text (ed + "/Hint"));
 		Assert.True (Play.Has ("analytics: event GameClear/ClearCount/1"));
-		Play.Send (ed, "OnDiagnosis");
+		Play.Click (ed + "/Diagnosis");
 		Assert.Equal ("絵画の研究者タイプ", Play.Text ("UICanvas/PREFAB_DIAGNOSIS_POP/Title"));
-		Play.Send ("UICanvas/PREFAB_DIAGNOSIS_POP", "OnClose");
-		Play.Send (ed, "OnTitle", null, 3f);
+		Play.Click ("UICanvas/PREFAB_DIAGNOSIS_POP/Close");
+		Play.Click (ed + "/Title", 3f);
 		const string share = "UICanvas/PREFAB_END_SHARE";
-		Play.Send (share, "OnTwitter", "ED");
+		Play.Click (share + "/Twitter");
 		Assert.True (Play.Has ("analytics: event SNS/Share/Twitter"));
 		IT_Gesture.MultiTap (new Vector2 (-100, -300), 1);
 		Assert.True (Play.Shown (share + "/Review/ReviewBtn"));
-		Play.Send (share + "/Review", "OnDecisionEvaluation");
-		Play.Send ("UICanvas/PREFAB_REVIEW_MAIL", "OnYes");
+		Play.Click (share + "/Review/ReviewBtn");
+		Play.Click ("UICanvas/PREFAB_REVIEW_MAIL/YES");
 		Assert.True (Engine.Records.Exists (r => r.StartsWith ("url: mailto:")));
 		IT_Gesture.MultiTap (new Vector2 (200, -300), 1);
-		Play.Send (share + "/Review", "OnDecisionEvaluation");
-		Play.Send ("UICanvas/PREFAB_REVIEW_STORE", "OnYes");
+		Play.Click (share + "/Review/ReviewBtn");
+		Play.Click ("UICanvas/PREFAB_REVIEW_STORE/YES");
 		Assert.True (Play.Has ("url: market://details?id=com.example.playroom"));
+		Play.Click (share + "/Title", 6f);
+		Assert.Equal ("Title", UnityEngine.SceneManagement.SceneManager.GetActiveScene ().name);
 	}
 
 	[Fact]

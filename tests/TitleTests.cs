@@ -22,7 +22,7 @@ public class TitleTests {
 		Play.Boot ("Title");
 		Engine.Run (8f);
 		GameData.Instance.SceneString = "SCENE_CLASS_ROOM_2DAY";
-		Play.Send ("Manager", "OnStartContinue", null, 4f);
+		Play.Click ("UICanvas/TitileBtn/Continue", 4f);
 		Assert.Equal ("Black", UnityEngine.SceneManagement.SceneManager.GetActiveScene ().name);
 		Assert.NotNull (GameObject.Find ("PanoramaView/ClassRoom"));
 	}
@@ -33,9 +33,9 @@ public class TitleTests {
 	public void StageSelectStartsAClearedDayWithItsFlags () {
 		Title ();
 		GameData.Instance.SetDayDic ("2");
-		Play.Send ("Manager", "OnSelectStage");
+		Play.Click ("UICanvas/TitileBtn/Select");
 		Assert.True (Play.Find (Stage + "/2day").GetComponent<Button> ().interactable);
-		Play.Send (Stage, "OnStageSelect", "2", 4f);
+		Play.Click (Stage + "/2day", 4f);
 		Assert.Equal ("Black", SceneManager.GetActiveScene ().name);
 		Assert.Equal ("SCENE_CLASS_ROOM_2DAY", GameData.Instance.SceneString);
 		Assert.True (GameData.Instance.GetEventFlg ("FLG_1DAY_GET_SCHOOLBOOK"));
@@ -48,12 +48,12 @@ public class TitleTests {
 		GameData.Instance.SetDayDic ("3");
 		GameData.Instance.SetEventFlg ("FLG_5DAY_GET_USB");
 		GameData.Instance.SetItemFlg ("item_gum");
-		Play.Send ("Manager", "OnSelectStage");
+		Play.Click ("UICanvas/TitileBtn/Select");
 		Assert.False (Play.Find (Stage + "/4day").GetComponent<Button> ().interactable);
 		Assert.Equal (new Color (0.5f, 0.5f, 0.5f, 1f), Play.Find (Stage + "/4day/Text").GetComponent<Image> ().color);
 		Assert.Equal ("stageselect_locked", Play.Find (Stage + "/4day/Image").GetComponent<Image> ().sprite.name);
 		Assert.True (Play.Find (Stage + "/3day").GetComponent<Button> ().interactable);
-		Play.Send (Stage, "OnStageSelect", "3", 4f);
+		Play.Click (Stage + "/3day", 4f);
 		Assert.Equal ("SCENE_LIBRARY_3DAY", GameData.Instance.SceneString);
 		Assert.True (GameData.Instance.GetHasItem ("item_ruler"));
 		Assert.True (GameData.Instance.GetArchiveData ("archive_seat_chart"));
@@ -68,12 +68,12 @@ public class TitleTests {
 		GameData.Instance.SetGhostDic ("2");
 		Engine.Run (8f);
 		Assert.NotNull (GameObject.Find ("UICanvas/TitileBtn/GhostBook/Button"));
-		Play.Send ("Manager", "OnGhostDic", null, 1f);
+		Play.Click ("UICanvas/TitileBtn/GhostBook/Button", 1f);
 		Assert.Equal ("7%", Play.Text (Dic + "/Rate/RateText"));
 		Assert.Equal ("阿久田 智之", Play.Text (Dic + "/Scroll/Viewport/Content/2/Name"));
 		Assert.Equal ("icon_achieve_02", Play.Find (Dic + "/Scroll/Viewport/Content/2/Img").GetComponent<Image> ().sprite.name);
 		Assert.Equal ("？？？", Play.Text (Dic + "/Scroll/Viewport/Content/1/Name"));
-		Play.Send (Dic, "OnBack", null, 1f);
+		Play.Click (Dic + "/Back", 1f);
 		Assert.Null (GameObject.Find (Dic));
 		Assert.Equal (-132f, Play.Find ("UICanvas/TitileBtn/Continue").transform.localPosition.x);
 	}
@@ -95,14 +95,14 @@ public class TitleTests {
 		Play.Send ("UICanvas", "OnConfig");
 		Assert.Equal ("u123", Play.Text ("UICanvas/ConfigPop/UserID"));
 		Assert.NotNull (GameObject.Find ("UICanvas/ConfigPop/ConfigGard"));
-		SetToggle ("UICanvas/ConfigPop", "SE", "OFF");
-		SetToggle ("UICanvas/ConfigPop", "VIBRATE", "OFF");
+		Play.Click ("UICanvas/ConfigPop/SE/OFF");
+		Play.Click ("UICanvas/ConfigPop/VIBRATE/OFF");
 		Assert.False (GameData.Instance.IsSE || GameData.Instance.IsVIBRATE);
 		Play.Enter ("SCENE_LIBRARY_4DAY");
 		Play.Send ("UICanvas", "OnConfig");
-		Play.Send ("UICanvas/ConfigPop", "OnTop");
+		Play.Click ("UICanvas/ConfigPop/Top");
 		Assert.True (Play.Find ("UICanvas/ConfigPop/TopPop").activeSelf);
-		Play.Send ("UICanvas/ConfigPop", "OnInTopPopup", true, 3f);
+		Play.Click ("UICanvas/ConfigPop/TopPop/YES", 3f);
 		Assert.Equal ("Title", SceneManager.GetActiveScene ().name);
 	}
 
@@ -112,21 +112,21 @@ public class TitleTests {
 		Title (save);
 		Play.Send ("Manager", "OnConfig");
 		Engine.Records.Clear ();
-		SetToggle ("UICanvas/ConfigPop", "BGM", "OFF");
+		Play.Click ("UICanvas/ConfigPop/BGM/OFF");
 		Assert.Contains (Engine.Records, r => r.StartsWith ("bgm-stop"));
 		Title (save);
 		Assert.False (Play.Has ("bgm: Sound/BGM/103"));
 		Play.Send ("Manager", "OnConfig");
 		Assert.True (Play.Find ("UICanvas/ConfigPop/BGM/OFF").GetComponent<Toggle> ().isOn);
-		SetToggle ("UICanvas/ConfigPop", "BGM", "ON");
+		Play.Click ("UICanvas/ConfigPop/BGM/ON");
 		Assert.True (Play.Has ("bgm: Sound/BGM/103"));
 	}
 
 	[Fact]	// job 6
 	public void ShareTweetsThroughTheShareSheetAndSendsLineAUrlWithTheEndingText () {
 		Title ();
-		Play.Send ("Manager", "OnSNS");
-		Play.Send ("UICanvas/SNSPop", "OnTwitter", "TOP");
+		Play.Click ("UICanvas/TitileBtn/Share");
+		Play.Click ("UICanvas/SNSPop/Twitter");
 		Assert.Contains (Engine.Records, r => r.StartsWith ("share: 【360度探索ホラゲ】") && r.Contains ("store.php"));
 		GameData.Instance.SceneString = "SCENE_PC_ROOM_6DAY_BESTEND";
 		GameData.Instance.SetGhostDic ("14");
@@ -140,10 +140,10 @@ public class TitleTests {
 	public void LinksOpenThePortalPromoStoresAndAMailWithTheUserId () {
 		Title ();
 		PlayerPrefs.SetString ("user_id", "u77");
-		Play.Send ("Manager", "OnPotalSite");
+		Play.Click ("UICanvas/TitileBtn/Link");
 		Assert.True (Play.Has ("url: https://portal.example/portal/public/index/?ctg=4&from=detective"));
 		bool twitter = Play.Find ("UICanvas/Promo/GraphicCast").GetComponent<Image> ().sprite.name == "banner_promotion_0";
-		Play.Send ("UICanvas", "OnPromo");
+		Play.Click ("UICanvas/Promo");
 		Assert.True (Play.Has (twitter ? "url: https://twitter.com/example_account" : "url: http://games.example/shadowless/hp/prod/index.html"));
 		Play.Send ("Manager", "DisplayShop");
 		Play.Send (Shop, "OnMail");
@@ -204,13 +204,13 @@ public class TitleTests {
 		GameData.Instance.SceneString = "SCENE_LIBRARY_3DAY";
 		GameData.Instance.SaveSlot ();
 		GameData.Instance.SceneString = "SCENE_CLASS_ROOM_2DAY";
-		Play.Send ("UICanvas", "OnSaveLoad");
-		Play.Send ("UICanvas/SavedataLoadPop", "OnYes", null, 4f);
+		Play.Click ("UICanvas/TitileBtn/Load");
+		Play.Click ("UICanvas/SavedataLoadPop/YES", 4f);
 		Assert.Equal ("SCENE_LIBRARY_3DAY", GameData.Instance.SceneString);
 		Assert.NotNull (GameObject.Find ("PanoramaView/Library"));
 		Title ();
-		Play.Send ("UICanvas", "OnNewGame");
-		Play.Send ("UICanvas/NewGamePop", "OnSkip", null, 3f);
+		Play.Click ("UICanvas/TitileBtn/NewGame");
+		Play.Click ("UICanvas/NewGamePop/YES", 3f);
 		Assert.Equal ("Black", SceneManager.GetActiveScene ().name);
 		Assert.Equal ("SCENE_WAREHOUSE_FIRST", GameData.Instance.SceneString);
 		Assert.NotNull (GameObject.Find ("PanoramaView/Warehouse"));
@@ -219,9 +219,9 @@ public class TitleTests {
 	[Fact]	// rule: without the no-ad pack the save popup sends to the shop
 	public void SaveLoadWithoutTheNoAdPackSendsToTheShop () {
 		Title ();
-		Play.Send ("UICanvas", "OnSaveLoad");
+		Play.Click ("UICanvas/TitileBtn/Load");
 		Assert.Null (GameObject.Find ("UICanvas/SavedataLoadPop"));
-		Play.Send ("UICanvas/NotPurchaseSavePop", "OnShop");
+		Play.Click ("UICanvas/NotPurchaseSavePop/Shop");
 		Assert.Null (GameObject.Find ("UICanvas/NotPurchaseSavePop"));
 		Assert.True (Play.Find (Shop + "/Shop").activeSelf);
 	}
@@ -239,11 +239,6 @@ public class TitleTests {
 	static void Title (string save = null) {	// the title once its buttons are in
 		Play.Boot ("Title", save);
 		Engine.Run (8f);
-	}
-
-	static void SetToggle (string pop, string kind, string which) {
-		Play.Find (pop + "/" + kind + "/" + which).GetComponent<Toggle> ().isOn = true;
-		Play.Send (pop, "OnToggleClick", kind);
 	}
 
 	static void Pop (string prefab, string method) {
