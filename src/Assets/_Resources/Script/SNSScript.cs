@@ -172,7 +172,7 @@ public class SNSScript : MonoBehaviour
 	}
 
 	public void OnTitle(){
-
+		GameObject.Find ("Manager").GetComponent<EventManager> ().LoadTitle ();
 
 	}
 }
