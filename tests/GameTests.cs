@@ -383,12 +383,14 @@ public class GameTests {
 		Play.At ("SCENE_STAFF_ROOM_4DAY", "FLG_4DAY_MORNING_STORY");
 		Play.Send ("UICanvas", "OnMap");
 		Assert.False (Play.Find ("UICanvas/MapPop/MAP_1F/StaffRoom").GetComponent<Button> ().interactable);
+		Assert.Equal ("StaffRoom_02", Play.Find ("UICanvas/MapPop/MAP_1F/StaffRoom").GetComponent<Image> ().sprite.name);
 		Assert.True (Play.Find ("UICanvas/MapPop/MAP_1F/Library").GetComponent<Button> ().interactable);
 		Assert.False (Play.Find ("UICanvas/MapPop/1F").GetComponent<Button> ().interactable);
 		Play.Click ("UICanvas/MapPop/2F");
 		Assert.Null (GameObject.Find ("UICanvas/MapPop/MAP_1F"));
 		Assert.True (Play.Find ("UICanvas/MapPop/MAP_2F/ClassRoom").GetComponent<Button> ().interactable);
 		Assert.False (Play.Find ("UICanvas/MapPop/MAP_2F/PCRoom").GetComponent<Button> ().interactable);
+		Assert.Equal ("PCRoom_03", Play.Find ("UICanvas/MapPop/MAP_2F/PCRoom").GetComponent<Image> ().sprite.name);
 		Play.Click ("UICanvas/MapPop/1F");
 		Play.Click ("UICanvas/MapPop/MAP_1F/Library", 0.02f);
 		Assert.True (Play.Has ("ad: interstitial show 1"));
