@@ -55,6 +55,8 @@ public class GameTests {
 		Assert.Equal (1, Data.GetAllMagatama ());
 		Assert.True (Play.Has ("se: Sound/SE/146"));
 		Assert.False (On ("SchoolRoad/MAGATAMA_SCHOOL_ROAD_1"));
+		Play.Tap ("PanoramaView/SchoolRoad/MAGATAMA_SCHOOL_ROAD_1");	// a switched-off collider gets no touch
+		Assert.Equal (1, Data.GetAllMagatama ());
 		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_SCHOOLBOOK", 5f);
 		Assert.True (Data.GetHasItem ("item_schoolbook"));
 		Assert.False (On ("SchoolRoad/EVENT_1DAY_SCHOOLBOOK"));
@@ -266,7 +268,8 @@ public class GameTests {
 	public void HintFilteringAndCandySpendingFreeFirstThenPaidSentToTheServer () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY", "FLG_1DAY_GET_HANDKERCHIEF", "FLG_1DAY_GET_DRAINPORT_NECKLACE");
 		Client.GetInstance ().CreateAccount (Client.GetInstance ().CreateAccountSuccess);
-		Assert.True (Play.WaitFor (() => PlayerPrefs.HasKey ("user_id")));
+		Engine.Run (0.1f);
+		Assert.True (PlayerPrefs.HasKey ("user_id"));
 		Data.ClearCount = 1;
 		Data.AddFreeMagatama (1);
 		Data.AddPayMagatama (5);
@@ -279,7 +282,7 @@ public class GameTests {
 		Assert.True (Play.Has ("analytics: event Hint/Release/No:51"));
 		string server = null;
 		Client.GetInstance ().SetClientStatusNotAd (r => server = (string)r ["magatama"]);
-		Assert.True (Play.WaitFor (() => server != null));
+		Engine.Run (0.1f);
 		Assert.Equal ("3", server);
 	}
 

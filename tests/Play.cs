@@ -71,13 +71,6 @@ public static class Play {
 		return GameObject.Find (path) != null;
 	}
 
-	/// <summary>Runs frames until done (a server answer arrives in real time), at most 5 s.</summary>
-	public static bool WaitFor (Func<bool> done) {
-		DateTime end = DateTime.Now.AddSeconds (5);
-		while (!done () && DateTime.Now < end) Engine.Run (0.1f);
-		return done ();
-	}
-
 	public static bool Has (string record) {
 		return Engine.Records.Contains (record);
 	}

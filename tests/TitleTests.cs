@@ -184,7 +184,7 @@ public class TitleTests {
 		Title ();
 		Play.Send ("Manager", "DisplayShop");
 		Play.Send (Shop, "OnPurchase", 2);
-		Assert.True (Play.WaitFor (() => PlayerPrefs.GetString ("user_id") != ""));
+		Assert.NotEqual ("", PlayerPrefs.GetString ("user_id"));
 		Assert.DoesNotContain (Engine.Records, r => r.StartsWith ("store: purchase"));
 		Play.Send (Shop, "OnPurchase", 6);
 		Play.Send (Shop + "/NotAdPurchasePop", "OnRestore");
@@ -193,7 +193,7 @@ public class TitleTests {
 		AndroidInAppPurchaseManager.Client.Inventory.MarkPurchasedForTest ("detective_not_ad");
 		Play.Send (Shop + "/NotAdPurchasePop", "OnRestore");
 		Assert.True (GameData.Instance.IsPurchaseAds);
-		Assert.True (Play.WaitFor (() => GameObject.Find ("UICanvas/RestoreSuccessPop(Clone)") != null));
+		Assert.True (Play.Shown ("UICanvas/RestoreSuccessPop(Clone)"));
 		Assert.Null (GameObject.Find (Shop));
 	}
 

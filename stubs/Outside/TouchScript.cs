@@ -6,9 +6,11 @@ namespace TouchScript.Gestures {
 	public class TapGesture : MonoBehaviour {
 		public event EventHandler<EventArgs> Tapped;
 
-		// Host/test helper: a tap on this object (ignored when the object is inactive or the gesture disabled).
+		// Host/test helper: a tap on this object (ignored when the object is inactive, the gesture disabled
+		// or, as in TouchScript, the object's collider disabled: a disabled collider gets no touch).
 		public void Tap () {
-			if (!isActiveAndEnabled) return;
+			BoxCollider box = GetComponent<BoxCollider> ();
+			if (!isActiveAndEnabled || (box != null && !box.enabled)) return;
 			Tapped?.Invoke (this, EventArgs.Empty);
 		}
 	}

@@ -1,10 +1,10 @@
-// Stand-in for Unity's WWW and WWWForm: files are read at once, http(s) runs on a background task.
+// Stand-in for Unity's WWW and WWWForm: files are read at once, and so is http(s): a request runs when it starts
+// (the local server answers at once, a refused connection fails at once), so a coroutine has it the frame after.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine {
 	public class WWWForm {
@@ -14,12 +14,11 @@ namespace UnityEngine {
 	}
 
 	public class WWW : IEngineAwaitable, IDisposable {
-		static readonly HttpClient client = new HttpClient ();
-		volatile bool done;
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds (5) };
 		byte[] data = new byte[0];
 		public string url { get; }
 		public string error { get; private set; }
-		public bool isDone => done;
+		public bool isDone => true;
 		public byte[] bytes => data;
 		public string text => Encoding.UTF8.GetString (data);
 
@@ -27,22 +26,21 @@ namespace UnityEngine {
 		public WWW (string url, WWWForm form) {
 			this.url = url;
 			if (url.StartsWith ("http://") || url.StartsWith ("https://")) {
-				Task.Run (() => Fetch (form));
+				Fetch (form);
 				return;
 			}
 			string path = url.StartsWith ("file://") ? url.Substring (7) : url;
 			try { data = File.ReadAllBytes (path); } catch (Exception e) { error = e.Message; }
-			done = true;
 		}
 
-		async Task Fetch (WWWForm form) {
+		void Fetch (WWWForm form) {
 			try {
-				using var res = form == null ? await client.GetAsync (url)
-					: await client.PostAsync (url, new FormUrlEncodedContent (form.fields));
-				data = await res.Content.ReadAsByteArrayAsync ();
+				var req = new HttpRequestMessage (form == null ? HttpMethod.Get : HttpMethod.Post, url);
+				if (form != null) req.Content = new FormUrlEncodedContent (form.fields);
+				using var res = client.Send (req);
+				data = res.Content.ReadAsByteArrayAsync ().GetAwaiter ().GetResult ();
 				if (!res.IsSuccessStatusCode) error = (int)res.StatusCode + " " + res.ReasonPhrase;
 			} catch (Exception e) { error = e.Message; }
-			done = true;
 		}
 
 		public void Dispose () { }
