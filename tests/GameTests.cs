@@ -263,6 +263,18 @@ public class GameTests {
 		Assert.True (Play.Shown ("UICanvas/HintPop/Shop"));
 	}
 
+	[Fact]	// rule: releasing the last hint unlocks achievement 17
+	public void ReleasingTheLastHintUnlocksItsAchievement () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		foreach (string no in Data.GetHintDic ().Keys) if (no != "1") Data.SetHintRelease (no);
+		Assert.DoesNotContain (Engine.Records, r => r.StartsWith ("achievement"));
+		Data.AddFreeMagatama (1);
+		Play.Send ("UICanvas", "OnHint");
+		Play.Send ("UICanvas/HintPop/List/HintList/Content/1", "OnBtn");
+		Play.Send ("UICanvas/HintPop", "OnMagatamaReleaseSelectBtn", true);
+		Assert.True (Play.Has ("achievement: ACHIEVEMENT_ID_17"));
+	}
+
 	// job 17: filtering by place, scene, flags and clears; free candy first, the paid rest to the server
 	[Fact]
 	public void HintFilteringAndCandySpendingFreeFirstThenPaidSentToTheServer () {

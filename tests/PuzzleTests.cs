@@ -352,6 +352,7 @@ public class PuzzleTests {
 		Assert.StartsWith ("達成への道 その", Play.Text (ed + "/HintTitle"));
 		Assert.NotEqual ("", Play.Text (ed + "/Hint"));
 		Assert.True (Play.Has ("analytics: event GameClear/ClearCount/1"));
+		Assert.True (Play.Has ("achievement: ACHIEVEMENT_ID_16"));
 		Play.Send (ed, "OnDiagnosis");
 		Assert.Equal ("絵画の研究者タイプ", Play.Text ("UICanvas/PREFAB_DIAGNOSIS_POP/Title"));
 		Play.Send ("UICanvas/PREFAB_DIAGNOSIS_POP", "OnClose");

@@ -32,23 +32,28 @@ public class AchievementManager : MonoBehaviour {
 
 	public void Init()
 	{
-
+		Social.localUser.Authenticate((bool success) => Debug.Log("SignIn:" + success));
 	}
 
 	public bool CheckSignIn()
 	{
-
-		return false;
+		return Social.localUser.authenticated;
 	}
 
 	public void ShowAchievements()
 	{
-
+		SignIn(() => Social.ShowAchievementsUI());
 	}
 
 	public void UnLockAchievement(string no)
 	{
+		SignIn(() => Social.ReportProgress(achievementDic[no], 100, (bool success) => Debug.Log("Achievement " + no + ":" + success)));
+	}
 
+	void SignIn(System.Action then)
+	{
+		if (CheckSignIn()) then();
+		else Social.localUser.Authenticate((bool success) => { if (success) then(); });
 	}
 
 }
