@@ -355,14 +355,17 @@ public class PuzzleTests {
 		Assert.True (Play.Has ("achievement: ACHIEVEMENT_ID_16"));
 		Play.Send (ed, "OnDiagnosis");
 		Assert.Equal ("絵画の研究者タイプ", Play.Text ("UICanvas/PREFAB_DIAGNOSIS_POP/Title"));
+		Play.Send ("UICanvas/PREFAB_DIAGNOSIS_POP", "OnTwitter", "ED");
+		Assert.Contains (Engine.Records, r => r.StartsWith ("share: タイプ診断は「絵画の研究者タイプ」でした！"));
 		Play.Send ("UICanvas/PREFAB_DIAGNOSIS_POP", "OnClose");
 		Play.Send (ed, "OnTitle", null, 3f);
 		const string share = "UICanvas/PREFAB_END_SHARE";
 		Play.Send (share, "OnTwitter", "ED");
-		Assert.True (Play.Has ("analytics: event SNS/Share/Twitter"));
+		Assert.Contains (Engine.Records, r => r.StartsWith ("share: 「ED4 組作品「プレイルーム」」でクリア！") && r.Contains ("達成率40%！"));
 		IT_Gesture.MultiTap (new Vector2 (-100, -300), 1);
 		Assert.True (Play.Shown (share + "/Review/ReviewBtn"));
 		Play.Send (share + "/Review", "OnDecisionEvaluation");
+		Assert.True (Play.Has ("analytics: event Review/Star/2"));
 		Play.Send ("UICanvas/PREFAB_REVIEW_MAIL", "OnYes");
 		Assert.True (Engine.Records.Exists (r => r.StartsWith ("url: mailto:")));
 		IT_Gesture.MultiTap (new Vector2 (200, -300), 1);

@@ -15,9 +15,20 @@ public class SNSScript : MonoBehaviour
 	#endregion
 	public void SetPoint(int point)
 	{
+		SetShareText("「" + GameObject.Find("UICanvas/PREFAB_ENDING/EDName").GetComponent<Text>().text + "」でクリア！\n", "達成率" + point + "%！" + "\n");
 	}
 
 	public void SetDignosisType(string imgName,string dignosisType){
+		SetShareText("タイプ診断は「" + dignosisType + "」でした！\n", string.Empty);
+	}
+
+	// エンディング画面・タイプ診断のシェア文 (OnTwitter/OnLineはエンディング別の文がなければこれを送る)
+	private void SetShareText(string head, string point){
+		msgTxt = head;
+		msgTxt += "『驚愕！脱出アプリゲーム：サクラタンテイブ』\n";
+		msgTxt += point;
+		msgTxt += "「すっごい面白いアプリがあるって聞いたんだけど知ってる？」\n";
+		msgTxt += "#サクラタンテイブ";
 	}
 
 	public void OnTwitter(string type){

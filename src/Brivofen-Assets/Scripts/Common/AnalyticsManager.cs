@@ -216,6 +216,13 @@ public class AnalyticsManager : MonoBehaviour {
 	}
 
 	public void SendReview(string review){
+		if(null == analytics) return;
+
+		analytics.LogEvent(new EventHitBuilder().
+		                   	SetEventCategory("Review").
+		                   	SetEventAction("Star").
+		                   	SetEventLabel(review).
+		                   	SetEventValue(1));
 	}
 
 
