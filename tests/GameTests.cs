@@ -55,6 +55,8 @@ public class GameTests {
 		Assert.Equal (1, Data.GetAllMagatama ());
 		Assert.True (Play.Has ("se: Sound/SE/146"));
 		Assert.False (On ("SchoolRoad/MAGATAMA_SCHOOL_ROAD_1"));
+		Play.Tap ("PanoramaView/SchoolRoad/MAGATAMA_SCHOOL_ROAD_1");	// a switched-off collider gets no touch
+		Assert.Equal (1, Data.GetAllMagatama ());
 		Play.Tap ("PanoramaView/SchoolRoad/EVENT_1DAY_SCHOOLBOOK", 5f);
 		Assert.True (Data.GetHasItem ("item_schoolbook"));
 		Assert.False (On ("SchoolRoad/EVENT_1DAY_SCHOOLBOOK"));
@@ -321,12 +323,25 @@ public class GameTests {
 		Assert.True (Play.Has ("ad: native hide"));
 	}
 
+	[Fact]	// rule: releasing the last hint unlocks achievement 17
+	public void ReleasingTheLastHintUnlocksItsAchievement () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		foreach (string no in Data.GetHintDic ().Keys) if (no != "1") Data.SetHintRelease (no);
+		Assert.DoesNotContain (Engine.Records, r => r.StartsWith ("achievement"));
+		Data.AddFreeMagatama (1);
+		Play.Send ("UICanvas", "OnHint");
+		Play.Send ("UICanvas/HintPop/List/HintList/Content/1", "OnBtn");
+		Play.Send ("UICanvas/HintPop", "OnMagatamaReleaseSelectBtn", true);
+		Assert.True (Play.Has ("achievement: ACHIEVEMENT_ID_17"));
+	}
+
 	// job 17: filtering by place, scene, flags and clears; free candy first, the paid rest to the server
 	[Fact]
 	public void HintFilteringAndCandySpendingFreeFirstThenPaidSentToTheServer () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY", "FLG_1DAY_GET_HANDKERCHIEF", "FLG_1DAY_GET_DRAINPORT_NECKLACE");
 		Client.GetInstance ().CreateAccount (Client.GetInstance ().CreateAccountSuccess);
-		Assert.True (Play.WaitFor (() => PlayerPrefs.HasKey ("user_id")));
+		Engine.Run (0.1f);
+		Assert.True (PlayerPrefs.HasKey ("user_id"));
 		Data.ClearCount = 1;
 		Data.AddFreeMagatama (1);
 		Data.AddPayMagatama (5);
@@ -339,7 +354,7 @@ public class GameTests {
 		Assert.True (Play.Has ("analytics: event Hint/Release/No:51"));
 		string server = null;
 		Client.GetInstance ().SetClientStatusNotAd (r => server = (string)r ["magatama"]);
-		Assert.True (Play.WaitFor (() => server != null));
+		Engine.Run (0.1f);
 		Assert.Equal ("3", server);
 	}
 

@@ -191,7 +191,7 @@ public class TitleTests {
 		Title ();
 		Play.Send ("Manager", "DisplayShop");
 		Play.Click (Shop + "/Shop/Scroll/Viewport/Content/2");
-		Assert.True (Play.WaitFor (() => PlayerPrefs.GetString ("user_id") != ""));
+		Assert.NotEqual ("", PlayerPrefs.GetString ("user_id"));
 		Assert.DoesNotContain (Engine.Records, r => r.StartsWith ("store: purchase"));
 		Play.Click (Shop + "/Shop/Scroll/Viewport/Content/Ad");
 		Play.Send (Shop + "/NotAdPurchasePop", "OnRestore");
@@ -200,7 +200,7 @@ public class TitleTests {
 		AndroidInAppPurchaseManager.Client.Inventory.MarkPurchasedForTest ("detective_not_ad");
 		Play.Send (Shop + "/NotAdPurchasePop", "OnRestore");
 		Assert.True (GameData.Instance.IsPurchaseAds);
-		Assert.True (Play.WaitFor (() => GameObject.Find ("UICanvas/RestoreSuccessPop(Clone)") != null));
+		Assert.True (Play.Shown ("UICanvas/RestoreSuccessPop(Clone)"));
 		Assert.Null (GameObject.Find (Shop));
 	}
 
