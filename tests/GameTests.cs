@@ -144,7 +144,12 @@ public class GameTests {
 	public void NextButtonsAndFullTextCarryTheDayEndToTheNextScene () {
 		Play.At ("SCENE_LIBRARY_3DAY_AFTER_SCHOOL_SEACH_END");
 		Assert.StartsWith ("助かったよ", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
-		Play.Send ("Manager", "OnTouchTextNextBtn");
+		var data = new UnityEngine.EventSystems.PointerEventData ();
+		Play.Find ("UICanvas/TouchMsg/Next").GetComponent<UnityEngine.EventSystems.IPointerDownHandler> ().OnPointerDown (data);
+		Assert.Equal (new Color (0.5f, 0.5f, 0.5f, 1f), Play.Find ("UICanvas/TouchMsg/Msg/Image").GetComponent<Image> ().color);
+		Play.Find ("UICanvas/TouchMsg/Next").GetComponent<UnityEngine.EventSystems.IPointerUpHandler> ().OnPointerUp (data);
+		Assert.Equal (Color.white, Play.Find ("UICanvas/TouchMsg/Msg/Image").GetComponent<Image> ().color);
+		Play.Click ("UICanvas/TouchMsg/Next");
 		Assert.Equal ("さ、さあ！今日はもう帰ろ！", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
 		Play.Send ("Manager", "OnTouchTextNextBtn");
 		Assert.Equal ("――その夜、職員室の鍵が一本なくなった。", Play.Text ("EventCanvas/PREFAB_FULL_TEXT/Text"));
@@ -420,6 +425,19 @@ public class GameTests {
 	public void SaveToTheSlotThenLoadItFromTheTitle () {
 		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY", "FLG_2DAY_GET_SEATCHART");
 		string dir = Application.persistentDataPath;
+		Assert.False (Play.Shown ("UICanvas/Header/Save"));	// no save without the no-ad pack
+		PlayerPrefs.SetString ("user_id", "u20");
+		Play.Send ("UICanvas", "OnHint");
+		Play.Click ("UICanvas/HintPop/List/Shop");
+		Play.Click ("UICanvas/HintPop/Shop/Scroll/Viewport/Content/Ad");
+		Play.Click ("UICanvas/HintPop/NotAdPurchasePop/Close");
+		Assert.False (Play.Shown ("UICanvas/HintPop"));
+		AndroidInAppPurchaseManager.Client.Inventory.MarkPurchasedForTest ("detective_not_ad");
+		Play.Send ("UICanvas", "OnHint");
+		Play.Click ("UICanvas/HintPop/List/Shop");
+		Play.Click ("UICanvas/HintPop/Shop/Scroll/Viewport/Content/Ad");
+		Play.Click ("UICanvas/HintPop/NotAdPurchasePop/Main/YES");
+		Play.Enter ("SCENE_CLASS_ROOM_2DAY");
 		Data.SetItemFlg ("item_ruler");
 		Play.Click ("UICanvas/Header/Save", 0.1f);
 		Assert.False (Data.CanPushUIFlg);	// the save tutorial holds the menus
@@ -429,7 +447,6 @@ public class GameTests {
 		Play.Click ("UICanvas/SavePop/Yes");
 		Assert.False (Play.Shown ("UICanvas/SavePop"));
 		Data.InitAllData ();
-		Data.IsPurchaseAds = true;
 		Play.Boot ("Title", dir);
 		Engine.Run (8f);
 		Play.Send ("UICanvas", "OnSaveLoad");

@@ -370,6 +370,7 @@ public class PuzzleTests {
 		Assert.NotEqual ("", Play.Text (ed + "/Hint"));
 		Assert.True (Play.Has ("analytics: event GameClear/ClearCount/1"));
 		Assert.True (Play.Has ("achievement: ACHIEVEMENT_ID_16"));
+		Assert.True (Play.Has ("ad: native hide"));	// job 18: the Playroom ending hides the native ad
 		Play.Click (ed + "/Diagnosis");
 		Assert.Equal ("絵画の研究者タイプ", Play.Text ("UICanvas/PREFAB_DIAGNOSIS_POP/Title"));
 		Play.Click ("UICanvas/PREFAB_DIAGNOSIS_POP/Twitter");
@@ -391,6 +392,8 @@ public class PuzzleTests {
 		Assert.True (Play.Has ("url: market://details?id=com.example.playroom"));
 		Play.Click (share + "/Title", 6f);
 		Assert.Equal ("Title", UnityEngine.SceneManagement.SceneManager.GetActiveScene ().name);
+		Play.Click ("UICanvas/TitileBtn/Achievements");
+		Assert.True (Play.Has ("achievement: list opened"));
 	}
 
 	[Fact]

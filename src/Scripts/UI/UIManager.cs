@@ -285,6 +285,7 @@ public class UIManager : MonoBehaviour {
 	{
 		if( GameData.Instance.IsPurchaseAds )
 		{
+			SaveBtn.SetActive(true);
 		}
 	}
 

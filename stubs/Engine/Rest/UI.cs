@@ -56,6 +56,14 @@ namespace UnityEngine.EventSystems {
 	public class PointerEventData : BaseEventData {
 		public Vector2 position { get; set; }
 	}
+
+	/// <summary>Unity's EventTrigger, its pointer down / up entries: each runs the calls the view holds, only on an active object.</summary>
+	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
+		public UnityEvent pointerDown { get; set; } = new UnityEvent ();
+		public UnityEvent pointerUp { get; set; } = new UnityEvent ();
+		public void OnPointerDown (PointerEventData eventData) { if (isActiveAndEnabled) pointerDown.Invoke (); }
+		public void OnPointerUp (PointerEventData eventData) { if (isActiveAndEnabled) pointerUp.Invoke (); }
+	}
 }
 
 namespace UnityEngine.UI {
