@@ -144,10 +144,9 @@ public class GameTests {
 	public void NextButtonsAndFullTextCarryTheDayEndToTheNextScene () {
 		Play.At ("SCENE_LIBRARY_3DAY_AFTER_SCHOOL_SEACH_END");
 		Assert.StartsWith ("助かったよ", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
-		var data = new UnityEngine.EventSystems.PointerEventData ();
-		Play.Find ("UICanvas/TouchMsg/Next").GetComponent<UnityEngine.EventSystems.IPointerDownHandler> ().OnPointerDown (data);
+		Play.Pointer ("UICanvas/TouchMsg/Next", true);
 		Assert.Equal (new Color (0.5f, 0.5f, 0.5f, 1f), Play.Find ("UICanvas/TouchMsg/Msg/Image").GetComponent<Image> ().color);
-		Play.Find ("UICanvas/TouchMsg/Next").GetComponent<UnityEngine.EventSystems.IPointerUpHandler> ().OnPointerUp (data);
+		Play.Pointer ("UICanvas/TouchMsg/Next", false);
 		Assert.Equal (Color.white, Play.Find ("UICanvas/TouchMsg/Msg/Image").GetComponent<Image> ().color);
 		Play.Click ("UICanvas/TouchMsg/Next");
 		Assert.Equal ("さ、さあ！今日はもう帰ろ！", Play.Text ("UICanvas/TouchMsg/Msg/Text"));
@@ -427,16 +426,16 @@ public class GameTests {
 		string dir = Application.persistentDataPath;
 		Assert.False (Play.Shown ("UICanvas/Header/Save"));	// no save without the no-ad pack
 		PlayerPrefs.SetString ("user_id", "u20");
-		Play.Send ("UICanvas", "OnHint");
-		Play.Click ("UICanvas/HintPop/List/Shop");
-		Play.Click ("UICanvas/HintPop/Shop/Scroll/Viewport/Content/Ad");
-		Play.Click ("UICanvas/HintPop/NotAdPurchasePop/Close");
+		void NoAdPopup (string button) {	// the hint popup's shop, its no-ad pack, one of the popup's buttons
+			Play.Send ("UICanvas", "OnHint");
+			Play.Click ("UICanvas/HintPop/List/Shop");
+			Play.Click ("UICanvas/HintPop/Shop/Scroll/Viewport/Content/Ad");
+			Play.Click ("UICanvas/HintPop/NotAdPurchasePop/" + button);
+		}
+		NoAdPopup ("Close");
 		Assert.False (Play.Shown ("UICanvas/HintPop"));
 		AndroidInAppPurchaseManager.Client.Inventory.MarkPurchasedForTest ("detective_not_ad");
-		Play.Send ("UICanvas", "OnHint");
-		Play.Click ("UICanvas/HintPop/List/Shop");
-		Play.Click ("UICanvas/HintPop/Shop/Scroll/Viewport/Content/Ad");
-		Play.Click ("UICanvas/HintPop/NotAdPurchasePop/Main/YES");
+		NoAdPopup ("Main/YES");
 		Play.Enter ("SCENE_CLASS_ROOM_2DAY");
 		Data.SetItemFlg ("item_ruler");
 		Play.Click ("UICanvas/Header/Save", 0.1f);

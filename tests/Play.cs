@@ -58,6 +58,15 @@ public static class Play {
 		Engine.Run (wait);
 	}
 
+	/// <summary>Pointer down or up on the object's handlers, as the host's press / release.</summary>
+	public static void Pointer (string path, bool down) {
+		var data = new UnityEngine.EventSystems.PointerEventData ();
+		foreach (var c in Find (path).GetComponents<Component> ()) {
+			if (down && c is UnityEngine.EventSystems.IPointerDownHandler d) d.OnPointerDown (data);
+			if (!down && c is UnityEngine.EventSystems.IPointerUpHandler u) u.OnPointerUp (data);
+		}
+	}
+
 	public static void Send (string path, string method, object arg = null, float wait = 0.5f) {
 		if (arg == null) Find (path).SendMessage (method); else Find (path).SendMessage (method, arg);
 		Engine.Run (wait);

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -15,11 +14,9 @@ public class PuzzleTests {
 	}
 
 	static void Press (string path, float seconds) {
-		var data = new PointerEventData ();
-		foreach (var c in Play.Find (path).GetComponents<Component> ()) if (c is IPointerDownHandler d) d.OnPointerDown (data);
+		Play.Pointer (path, true);
 		Engine.Run (seconds);
-		GameObject go = GameObject.Find (path);	// a long press may have closed it
-		if (go != null) foreach (var c in go.GetComponents<Component> ()) if (c is IPointerUpHandler u) u.OnPointerUp (data);
+		if (Play.Shown (path)) Play.Pointer (path, false);	// a long press may have closed it
 	}
 
 	static void Drag (float x1, float y1, float x2, float y2) {
