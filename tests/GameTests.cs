@@ -51,6 +51,9 @@ public class GameTests {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
 		Play.Tap ("PanoramaView/SchoolRoad/TEXT_SCHOOL_ROAD_SAKURA");
 		Assert.Equal ("満開の桜並木だ。", Play.Text ("UICanvas/Msg/Text"));
+		GameObject place = Play.Find ("PanoramaView/SchoolRoad");	// the place's objects off and on again
+		place.SetActive (false);
+		place.SetActive (true);
 		Play.Tap ("PanoramaView/SchoolRoad/MAGATAMA_SCHOOL_ROAD_1");
 		Assert.Equal (1, Data.GetAllMagatama ());
 		Assert.True (Play.Has ("se: Sound/SE/146"));
@@ -222,6 +225,24 @@ public class GameTests {
 		Assert.True (Play.Find ("UICanvas/Header/SetItem/Image").GetComponent<Image> ().enabled);
 		Play.Send ("UICanvas", "OnMenuItem");
 		Assert.Equal (2, Play.Find ("UICanvas/ItemPop/ItemListWindow").transform.childCount);
+	}
+
+	// job 15: ten items a page; the page feed keeps the selected item's frame
+	[Fact]
+	public void TheItemListShowsTenItemsAPageAndTheNextPageTheRest () {
+		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
+		foreach (string i in new[] { "item_schoolbook", "item_handkerchief", "item_pencil", "item_gum", "item_pencil_gum", "item_necklace", "item_ruler", "item_cabinet_key", "item_book_cat", "item_book_pizza", "item_book_keikoto" }) Data.SetItemFlg (i);
+		Play.Send ("UICanvas", "OnMenuItem");
+		const string pop = "UICanvas/ItemPop/";
+		Transform list = Play.Find (pop + "ItemListWindow").transform;
+		Assert.Equal (10, list.childCount);
+		Play.Click (pop + "ItemListWindow/item_gum");
+		Play.Click (pop + "PageFeed/Next");
+		Assert.Equal (new[] { "item_book_pizza", "item_book_keikoto" }, list.Cast<Transform> ().Select (t => t.name));
+		Assert.Equal (new Vector3 (-298f, 46f, 0f), list.Find ("item_book_pizza").localPosition);
+		Play.Click (pop + "PageFeed/Prev");
+		Assert.Equal (10, list.childCount);
+		Assert.NotNull (list.Find ("item_gum/ItemOnFrame"));
 	}
 
 	// job 15: combining

@@ -251,6 +251,7 @@ public class PuzzleTests {
 	[Fact]
 	public void LastGameLeftUndoneLeadsToTheBadEndAndItsCreditsWithTheGhostRate () {
 		LastGame ();
+		Data.SetBeforeDic ();	// as the return to the title after an earlier ending keeps the ghosts met then
 		Data.SetGhostDic ("1");
 		Data.SetGhostDic ("14");
 		Play.Send ("EventCanvas/PREFAB_LAST_GAME", "OnNose");
@@ -263,6 +264,7 @@ public class PuzzleTests {
 		Assert.True (Play.Shown ("UICanvas/PREFAB_CREDIT_ENDING/NumPer"));
 		Assert.Equal (16, Play.Find ("UICanvas/PREFAB_CREDIT_ENDING/Num").GetComponent<NumSprite> ().Value);
 		Assert.True (Play.Has ("analytics: event AchievementRate/Rate/16%"));
+		Assert.True (Play.Has ("analytics: event Achievement/Clear/No:1"));	// met in this play, so new
 	}
 
 	static void Shelve (string book, int shelf) {	// the book used from the item menu, then its shelf tapped
@@ -322,6 +324,9 @@ public class PuzzleTests {
 		Data.SetBestEndFlg ();
 		Play.Enter ("SCENE_SCHOOL_ROAD_1DAY");
 		Next (4);
+		Engine.Run (1f);
+		Assert.False (Data.GetEventFlg ("FLG_HORROR_SAKURA"));
+		Drag (0, 0, 50, 0);	// a few degrees back across 0
 		Engine.Run (1f);
 		Assert.False (Data.GetEventFlg ("FLG_HORROR_SAKURA"));
 		Drag (0, 0, -500, 0);

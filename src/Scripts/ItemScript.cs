@@ -48,9 +48,11 @@ public class ItemScript : MonoBehaviour
 			}
 		}
 
+		int itemNo = 0;
 		foreach(string key in itemDic.Keys)
 		{
-			if(itemDic[key])
+			// 表示するページ（1ページ10個）のアイテムだけ置く
+			if(itemDic[key] && itemNo++ / 10 == page)
 			{
 				// UseObjectを初期化
 				GameObject itemIcon;
@@ -496,6 +498,8 @@ public class ItemScript : MonoBehaviour
 		{
 			Destroy(child.gameObject);
 		}
+		// Destroyはフレームの最後なので、作り直すアイコンと名前が重ならないように外しておく
+		ItemListWindowObj.transform.DetachChildren();
 
 		// 今開かれているパネルのアイテムをすべて削除したので再度作り直す
 		if(isNext)

@@ -1035,7 +1035,7 @@ public class GameData : MonoBehaviour {
 	}
 
 	public void SetBeforeDic(){
-		savedata.beforeGhostDic = savedata.ghostDic;
+		savedata.beforeGhostDic = new Dictionary<string,bool> (savedata.ghostDic);
 	}
 
 	public void SetGhostDictionary(string flgName){

@@ -61,6 +61,7 @@ namespace UnityEngine {
 			return t;
 		}
 		public Transform FindChild (string name) => Find (name);
+		public void DetachChildren () { foreach (var c in children.ToArray ()) c.SetParent (null); }
 
 		List<Transform> Siblings => parentT != null ? parentT.children : Engine.roots;
 		public int GetSiblingIndex () => Siblings.IndexOf (this);

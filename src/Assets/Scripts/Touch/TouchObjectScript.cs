@@ -24,6 +24,7 @@ public class TouchObjectScript : MonoBehaviour {
 
 	void OnEnable (){
 		if (null != GetComponent<TapGesture> ()) {
+			GetComponent<TapGesture>().Tapped -= TouchEvent;	// 再度有効になった時に二重登録しない
 			GetComponent<TapGesture>().Tapped += TouchEvent;
 		}
 		//当たり判定のOn/Off切り替え

@@ -16,8 +16,8 @@ public class SakuraGhostScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		if (angleY + 20 < CameraObj.transform.eulerAngles.y
-			|| CameraObj.transform.eulerAngles.y < angleY - 20) {
+		// 0度/360度をまたいでも回した角度で見る
+		if (20 < Mathf.Abs (Mathf.DeltaAngle (angleY, CameraObj.transform.eulerAngles.y))) {
 
 			//強制終了
 			if (GameObject.Find("Manager").GetComponent<EventManager>().SetEvent("EVENT_SAKURA_ANIM"))

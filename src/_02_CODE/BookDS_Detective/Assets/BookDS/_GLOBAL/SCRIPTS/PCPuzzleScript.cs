@@ -13,7 +13,7 @@ public class PCPuzzleScript : MonoBehaviour {
 	public void OnPiece(int no){
 		SoundManager.Instance.PlaySE("38", 1f);
 		var obj = transform.FindChild("Piece/" + no.ToString()).gameObject;
-		float angleZ = obj.transform.localEulerAngles.z;
+		float angleZ = Mathf.Round(obj.transform.localEulerAngles.z);	// 読み戻した角度は誤差を持つので丸める
 		angleZ += 90;
 		angleZ = (angleZ == 360f)? 0f:angleZ;
 		obj.transform.SetEulerAnglesZ(angleZ);
@@ -37,13 +37,14 @@ public class PCPuzzleScript : MonoBehaviour {
 	//クリア判定
 	private bool CheckPiece(){
 		foreach ( Transform child in this.transform.FindChild("Piece") ) {
-			if(child.transform.localEulerAngles.z != 0f){
+			float angleZ = Mathf.Round(child.transform.localEulerAngles.z) % 360f;
+			if(angleZ != 0f){
 				if( "5" == child.name ){
-					if( child.transform.localEulerAngles.z != 180f ){
+					if( angleZ != 180f ){
 						return false;
 					}
 				}else if( "3" == child.name ){
-					if( child.transform.localEulerAngles.z != 180f ){
+					if( angleZ != 180f ){
 						return false;
 					}
 				}else{
