@@ -32,7 +32,7 @@ public class HandkerchiefScript : MonoBehaviour
     {
         Ray ray = GameObject.Find("UICamera").GetComponent<Camera>().ScreenPointToRay(dragInfo.pos);
         RaycastHit hit;
-        if (Physics.Raycast(ray, out hit, Mathf.Infinity))
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity) && hit.transform == transform)
         {
             beingDragged = true;
 

@@ -547,7 +547,7 @@ public class GameData : MonoBehaviour {
 	public void InitAchievementData(){
 	List<string> keyList = new List<string> (savedata.hasArchiveDic.Keys);
 		foreach (string keyName in keyList) {
-			savedata.hasArchiveDic [keyName] = false;
+			savedata.hasArchiveDic [keyName] = keyName.Equals("file_return_warehouse_memo") || keyName.Equals("file_ghoulian_1");	// 最初から持っている資料は残す
 		}
 	}
 

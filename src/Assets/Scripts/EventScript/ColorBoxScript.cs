@@ -60,7 +60,7 @@ public class ColorBoxScript : MonoBehaviour {
 		SetAtlasSprite.SetSprite(this.TextImgObj, "Event/StaffRoomAtlas2", "colorgame_07");
 		SoundManager.Instance.PlaySE("26", 1);
 		this.colorNum = 1;
-		Observable.Timer(TimeSpan.FromSeconds(4)).Subscribe(_ =>{this.InvokeRepeating("DisplayColor", 0.3f, 0.3f);});
+		Observable.Timer(TimeSpan.FromSeconds(4)).Subscribe(_ =>{this.InvokeRepeating("DisplayColor", 0.3f, 0.3f);}).AddTo(this);
 	}
 
 
@@ -83,7 +83,7 @@ public class ColorBoxScript : MonoBehaviour {
 		Observable.Timer(TimeSpan.FromSeconds(0.1)).Subscribe(_ => {
 			this.transform.FindChild("Color/" + this.colorDic[this.colorNum].ToString()).GetComponent<Image>().enabled = true;
 			this.colorNum++;
-		});
+		}).AddTo(this);
 	}	
 
 	/// <summary>
@@ -111,7 +111,7 @@ public class ColorBoxScript : MonoBehaviour {
 			SoundManager.Instance.PlaySE("28", 1);
 			GameObject answerObj = AnswerObj.transform.FindChild(this.colorNum.ToString()).gameObject;
 			SetAtlasSprite.SetSprite(answerObj, "Event/StaffRoomAtlas2", "colorgame_013");		
-			if (SetColorQuestion())	Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ => this.PlayColorAnimation());
+			if (SetColorQuestion())	Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ => this.PlayColorAnimation()).AddTo(this);
 		} else {
 			//correct
 			SoundManager.Instance.PlaySE("27", 1);

@@ -107,7 +107,12 @@ public class SNSScript : MonoBehaviour
 		yield return www;
 		string FilePath = Application.persistentDataPath + "/image.jpg";
 
-		System.IO.File.WriteAllBytes(FilePath, www.bytes);
+		if (string.IsNullOrEmpty (www.error)) {
+			System.IO.File.WriteAllBytes(FilePath, www.bytes);
+		} else {
+			FilePath = null;	// 画像が読めなければテキストだけシェア
+		}
+		www.Dispose ();
 
 		//Example of sharing a message
 		SocialConnector.SocialConnector.Share(text, url, FilePath);

@@ -29,7 +29,7 @@ public class ScreenScript : MonoBehaviour
 		Ray ray = GameObject.Find ("UICamera").GetComponent<Camera>().ScreenPointToRay( dragInfo.pos );
 
 		RaycastHit hitInfo;
-		if (Physics.Raycast (ray, out hitInfo, Mathf.Infinity))
+		if (Physics.Raycast (ray, out hitInfo, Mathf.Infinity) && hitInfo.transform == transform)
 		{
 
 			beingDragged = true;

@@ -16,6 +16,10 @@ public class ShakeScript : MonoBehaviour {
 				originRotation.z + Random.Range (-shake_intensity,shake_intensity) * .2f,
 				originRotation.w + Random.Range (-shake_intensity,shake_intensity) * .2f);
 			shake_intensity -= shake_decay;
+			if (shake_intensity <= 0) {	// 揺れ終わりで元に戻す
+				GetComponent<RectTransform>().position = originPosition;
+				GetComponent<RectTransform>().rotation = originRotation;
+			}
 		}
 	}
 

@@ -28,7 +28,7 @@ public class SnakeTougueScript : MonoBehaviour
 		Ray ray = GameObject.Find ("UICamera").GetComponent<Camera>().ScreenPointToRay( dragInfo.pos );
 
 		RaycastHit hitInfo;
-		if (Physics.Raycast (ray, out hitInfo, Mathf.Infinity))
+		if (Physics.Raycast (ray, out hitInfo, Mathf.Infinity) && hitInfo.transform == transform)
 		{
 			beingDragged = true;
 			screenPoint = GameObject.Find ("UICamera").GetComponent<Camera>().WorldToScreenPoint (transform.position);

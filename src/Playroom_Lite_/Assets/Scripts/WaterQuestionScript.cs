@@ -126,7 +126,7 @@ public class WaterQuestionScript : MonoBehaviour {
 						SoundManager.Instance.PlaySE ("21", 1f);
 						// 水量の表示を更新
 						UpdateImg ();
-					});
+					}).AddTo(this);
 				}
 			}
 		}
@@ -183,7 +183,7 @@ public class WaterQuestionScript : MonoBehaviour {
 		Observable.Timer(TimeSpan.FromSeconds(1f))
 			.Subscribe(_ => {
 			CheckClear ();
-		});
+		}).AddTo(this);
 
 		Vector3 defaultPos = transform.FindChild (orgCase.ToString()).transform.localPosition;
 		

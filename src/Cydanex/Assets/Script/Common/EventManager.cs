@@ -190,7 +190,7 @@ public class EventManager : MonoBehaviour
 		}
 
 		Dictionary<string, SceneData.Param> dic = GameData.Instance.GetSceneDic ();
-		if (string.Empty == dic [GameData.Instance.SceneString].roomName) {
+		if (string.Empty == dic [sceneName].roomName) {
 			return true;
 		}
 		//定義とかあったほうが良いが、必要なシーンが少ないので決め打ち
@@ -1001,7 +1001,7 @@ public class EventManager : MonoBehaviour
 			//見てるファイル
 			if (string.Empty != itemName) {
 				if (!SetAtlasSprite.SetSprite (itemImg, "UI/FileAtlas1", itemName, true)) {
-					SetAtlasSprite.SetSprite (itemImg, "UI/FileAtlas1", itemName, true);
+					SetAtlasSprite.SetSprite (itemImg, "UI/FileAtlas2", itemName, true);
 				}
 			}
 
@@ -1477,9 +1477,7 @@ public class EventManager : MonoBehaviour
 		foreach(int num in list){
 			if (GameData.Instance.IsSceneDecisionFlg (placeDic [num])) {
 
-				if (color.Equals ("white")) {
-					LoadScene (placeDic [num], color);
-				}
+				LoadScene (placeDic [num], color);	// フェードの色はLoadSceneが選ぶ
 
 				break;
 			}
@@ -1538,7 +1536,7 @@ public class EventManager : MonoBehaviour
 	/// <param name="color">Color.</param>
 	private void FadeIn(string color)
 	{		
-		GameObject fadeIn = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FADE_IN"), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject fadeIn = Instantiate (Resources.Load<GameObject> (color.Equals ("white") ? "Prefabs/Common/PREFAB_FADE_IN_WHITE" : "Prefabs/Common/PREFAB_FADE_IN"), Vector3.zero, Quaternion.identity) as GameObject;
 		fadeIn.name = "FADE_IN";
 		fadeIn.transform.SetParent(GameObject.Find ("SpecialCanvas").transform,false);
 		AdvanceEvent ();
@@ -1731,8 +1729,8 @@ public class EventManager : MonoBehaviour
 		SoundManager.Instance.PlaySE ("145",0.6f);
 
 		//場所左、右指定の場合はMsgObjは消さない
-		if(!define.EVE_DISPLAY_TOUCH_TEXT_LEFT.Equals(eventDic [eventNo+1].kind) 
-			&& !define.EVE_DISPLAY_TOUCH_TEXT_RIGHT.Equals(eventDic [eventNo+1].kind)){
+		if(!eventDic.ContainsKey(eventNo+1) || (!define.EVE_DISPLAY_TOUCH_TEXT_LEFT.Equals(eventDic [eventNo+1].kind) 
+			&& !define.EVE_DISPLAY_TOUCH_TEXT_RIGHT.Equals(eventDic [eventNo+1].kind))){
 			TouchMsgObj.SetActive (false);
 		}
 
