@@ -243,6 +243,10 @@ public class GameTests {
 		Play.Click (pop + "PageFeed/Prev");
 		Assert.Equal (10, list.childCount);
 		Assert.NotNull (list.Find ("item_gum/ItemOnFrame"));
+		Play.Click (pop + "ItemActionBtn/Match");	// matching from the first page, back on the second
+		Play.Click (pop + "PageFeed/Next");
+		Play.Click (pop + "ItemActionBtn/MatchBack");
+		Assert.Equal ("[ガム]", Play.Text (pop + "ItemDetail/ItemContents/Name"));
 	}
 
 	// job 15: combining

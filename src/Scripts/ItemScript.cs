@@ -264,8 +264,8 @@ public class ItemScript : MonoBehaviour
 			// selectItemにmatchItemを入れます
 			selectItem = matchItem;
 			
-			// カラーの調整
-			if(string.Empty != selectItem)
+			// カラーの調整（別のページのアイテムは今置かれていない）
+			if(string.Empty != selectItem && null != ItemListWindowObj.transform.FindChild(selectItem))
 			{
 				ItemListWindowObj.transform.FindChild(selectItem).GetComponent<Image>().color = new Color(0.5f,0.5f,0.5f,1f);
 			}
