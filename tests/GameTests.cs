@@ -15,7 +15,6 @@ public class GameTests {
 		Play.Send ("Manager", "StartEvent", null, wait);
 	}
 
-	// job 11
 	[Fact]
 	public void EnteringASceneSetsViewSoundTouchObjectsRoomNameFirstEventHeaderAndItemIcon () {
 		Play.Boot ("Black");
@@ -45,7 +44,6 @@ public class GameTests {
 		Assert.True (Play.Find ("UICanvas/Header/SetItem/Image").GetComponent<Image> ().enabled);
 	}
 
-	// job 12
 	[Fact]
 	public void TappingTouchObjectsShowsTextStartsEventsAndPicksCandyOnce () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
@@ -68,7 +66,7 @@ public class GameTests {
 		Assert.False (On ("SchoolRoad/EVENT_1DAY_SCHOOLBOOK"));
 	}
 
-	// job 12: conditionFlg, conditionFlgInNothing and sceneArray
+	// conditionFlg, conditionFlgInNothing and sceneArray
 	[Fact]
 	public void TouchObjectsFollowTheirSceneAndFlagRules () {
 		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY");
@@ -85,7 +83,6 @@ public class GameTests {
 		Assert.True (On ("ClassRoom/EVENT_2DAY_LOCKER"));
 	}
 
-	// job 13
 	[Fact]
 	public void AnEventScriptRunsItsStepsThenWaitsOnItsPuzzleWithABackButton () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
@@ -108,7 +105,7 @@ public class GameTests {
 		Assert.False (Play.Shown ("EventCanvas/BackBtn"));
 	}
 
-	// job 13: the jumps, taken and not taken; an unknown key
+	// the jumps, taken and not taken; an unknown key
 	[Fact]
 	public void EventJumpsFollowFlagsUsedItemAndScene () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY", "FLG_HORROR_SCHOOL_ROAD_VENDING_MACHINE_GHOST");
@@ -142,7 +139,7 @@ public class GameTests {
 		Assert.Equal ("Black", UnityEngine.SceneManagement.SceneManager.GetActiveScene ().name);
 	}
 
-	// job 14: next button, full-screen text, clear day and the next scene
+	// next button, full-screen text, clear day and the next scene
 	[Fact]
 	public void NextButtonsAndFullTextCarryTheDayEndToTheNextScene () {
 		Play.At ("SCENE_LIBRARY_3DAY_AFTER_SCHOOL_SEACH_END");
@@ -164,7 +161,7 @@ public class GameTests {
 		Assert.Equal ("職員室", Play.Find ("UICanvas/PREFAB_ROOM_NAME(Clone)").GetComponentInChildren<Text> ().text);
 	}
 
-	// job 14: message box, item get, quiz
+	// message box, item get, quiz
 	[Fact]
 	public void MessageAndItemGetCloseOnTapAndAQuizAnswerRunsItsEvent () {
 		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY");
@@ -206,7 +203,6 @@ public class GameTests {
 		Assert.Equal ("SCENE_STAFF_ROOM_BAT_END", Data.SceneString);
 	}
 
-	// job 15
 	[Fact]
 	public void ItemListShowsDetailsWithJudgedGenreUsesAnItemAndFillsWithHorrorEyes () {
 		Play.At ("SCENE_CLASS_ROOM_4DAY_MORNING_SEACH", "FLG_3DAY_JADGE_BOOK_CAT");
@@ -227,7 +223,7 @@ public class GameTests {
 		Assert.Equal (2, Play.Find ("UICanvas/ItemPop/ItemListWindow").transform.childCount);
 	}
 
-	// job 15: ten items a page; the page feed keeps the selected item's frame
+	// ten items a page; the page feed keeps the selected item's frame
 	[Fact]
 	public void TheItemListShowsTenItemsAPageAndTheNextPageTheRest () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
@@ -249,7 +245,7 @@ public class GameTests {
 		Assert.Equal ("[ガム]", Play.Text (pop + "ItemDetail/ItemContents/Name"));
 	}
 
-	// job 15: combining
+	// combining
 	[Fact]
 	public void AMatchingPairMakesTheThirdItemAndItsEventAndOtherPairsDoNot () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
@@ -271,7 +267,6 @@ public class GameTests {
 		Assert.Equal ("[ガム付き鉛筆]", Play.Text ("UICanvas/ItemPop/ItemDetail/ItemContents/Name"));
 	}
 
-	// job 16 (and the menu's interstitial, job 18)
 	[Fact]
 	public void ArchiveButtonOpensThenClosesThePopup () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
@@ -284,7 +279,7 @@ public class GameTests {
 		Assert.True (Data.CanTouchFlg);
 	}
 
-	// job 16: the files got in the table's order, unread ones new; one opens large and is read
+	// the files got in the table's order, unread ones new; one opens large and is read
 	[Fact]
 	public void ArchiveListsTheFilesGotAndOpensOneLarge () {
 		const string Pop = "UICanvas/ArchivePop";
@@ -309,7 +304,6 @@ public class GameTests {
 	static string[] Hints () =>
 		Play.Find ("UICanvas/HintPop/List/HintList/Content").transform.Cast<Transform> ().Select (t => t.name).ToArray ();
 
-	// job 17
 	[Fact]
 	public void HintsOfThisPlaceAreListedReleasedForCandyOrSendToTheShop () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
@@ -334,7 +328,7 @@ public class GameTests {
 		Assert.True (Play.Shown ("UICanvas/HintPop/Shop"));
 	}
 
-	// jobs 8 and 17: the store's prices come while the hint popup's shop is still hidden; a bought no-ad pack takes the ads down at once
+	// the store's prices come while the hint popup's shop is still hidden; a bought no-ad pack takes the ads down at once
 	[Fact]
 	public void TheHintPopupsShopHasStorePricesAndTheNoAdPackStopsTheAds () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
@@ -364,7 +358,7 @@ public class GameTests {
 		Assert.True (Play.Has ("achievement: ACHIEVEMENT_ID_17"));
 	}
 
-	// job 17: filtering by place, scene, flags and clears; free candy first, the paid rest to the server
+	// filtering by place, scene, flags and clears; free candy first, the paid rest to the server
 	[Fact]
 	public void HintFilteringAndCandySpendingFreeFirstThenPaidSentToTheServer () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY", "FLG_1DAY_GET_HANDKERCHIEF", "FLG_1DAY_GET_DRAINPORT_NECKLACE");
@@ -387,7 +381,6 @@ public class GameTests {
 		Assert.Equal ("3", server);
 	}
 
-	// job 18
 	[Fact]
 	public void AdsShowBannerNativeAndAMovieButtonThatGivesOneCandy () {
 		Play.Boot ("Black");
@@ -421,7 +414,6 @@ public class GameTests {
 		Assert.False (Play.Shown ("UICanvas/Movie"));
 	}
 
-	// job 19
 	[Fact]
 	public void MapShowsFloorsCurrentAndClosedPlacesAndMovesAfterTheInterstitial () {
 		Play.At ("SCENE_STAFF_ROOM_4DAY", "FLG_4DAY_MORNING_STORY");
@@ -444,7 +436,6 @@ public class GameTests {
 		Assert.NotNull (GameObject.Find ("PanoramaView/Library"));
 	}
 
-	// job 20
 	[Fact]
 	public void SaveToTheSlotThenLoadItFromTheTitle () {
 		Play.At ("SCENE_CLASS_ROOM_2DAY", "FLG_2DAY_INTRO_STORY", "FLG_2DAY_GET_SEATCHART");
@@ -481,7 +472,7 @@ public class GameTests {
 		Assert.NotNull (GameObject.Find ("PanoramaView/ClassRoom"));
 	}
 
-	// job 20: what the slot does not take back
+	// what the slot does not take back
 	[Fact]
 	public void LoadingTheSlotKeepsCandyHintsSettingsAndTheNoAdPurchase () {
 		Play.Boot ("Black");

@@ -372,7 +372,7 @@ public class PuzzleTests {
 		Assert.NotEqual ("", Play.Text (ed + "/Hint"));
 		Assert.True (Play.Has ("analytics: event GameClear/ClearCount/1"));
 		Assert.True (Play.Has ("achievement: ACHIEVEMENT_ID_16"));
-		Assert.True (Play.Has ("ad: native hide"));	// job 18: the Playroom ending hides the native ad
+		Assert.True (Play.Has ("ad: native hide"));	// the Playroom ending hides the native ad
 		Play.Click (ed + "/Diagnosis");
 		Assert.Equal ("絵画の研究者タイプ", Play.Text ("UICanvas/PREFAB_DIAGNOSIS_POP/Title"));
 		Play.Click ("UICanvas/PREFAB_DIAGNOSIS_POP/Twitter");

@@ -29,7 +29,7 @@ public class TitleTests {
 
 	const string Stage = "UICanvas/SelectStageprefab", Dic = "UICanvas/GhostDicPrefab", Shop = "UICanvas/HintPop";
 
-	[Fact]	// job 3
+	[Fact]
 	public void StageSelectStartsAClearedDayWithItsFlags () {
 		Title ();
 		GameData.Instance.SetDayDic ("2");
@@ -61,7 +61,7 @@ public class TitleTests {
 		Assert.False (GameData.Instance.GetEventFlg ("FLG_5DAY_GET_USB"));
 	}
 
-	[Fact]	// job 4
+	[Fact]
 	public void GhostBookShowsTheRateAndTheGhostsMetThenGoesBack () {
 		Play.Boot ("Title");
 		GameData.Instance.ClearCount = 1;
@@ -88,7 +88,7 @@ public class TitleTests {
 		Assert.Equal ("100%", Play.Text (Dic + "/Rate/RateText"));
 	}
 
-	[Fact]	// job 5
+	[Fact]
 	public void SettingsShowTheUserIdSaveTogglesAndGoBackToTheTitleFromTheGame () {
 		Title ();
 		PlayerPrefs.SetString ("user_id", "u123");
@@ -122,7 +122,7 @@ public class TitleTests {
 		Assert.True (Play.Has ("bgm: Sound/BGM/103"));
 	}
 
-	[Fact]	// job 6
+	[Fact]
 	public void ShareTweetsThroughTheShareSheetAndSendsLineAUrlWithTheEndingText () {
 		Title ();
 		Play.Click ("UICanvas/TitileBtn/Share");
@@ -136,7 +136,7 @@ public class TitleTests {
 		Assert.Contains (Engine.Records, r => r.StartsWith ("url: http://line.naver.jp/R/msg/text/?") && r.Contains (WWW.EscapeURL ("「脱出こそがこの世の全て」")));
 	}
 
-	[Fact]	// job 7
+	[Fact]
 	public void LinksOpenThePortalPromoStoresAndAMailWithTheUserId () {
 		Title ();
 		PlayerPrefs.SetString ("user_id", "u77");
@@ -170,7 +170,7 @@ public class TitleTests {
 		Assert.True (GameData.Instance.CanTouchFlg);
 	}
 
-	[Fact]	// job 8
+	[Fact]
 	public void ShopShowsStorePricesAndACandyPurchaseEndsUnpaid () {
 		Title ();
 		PlayerPrefs.SetString ("user_id", "u8");
@@ -204,7 +204,7 @@ public class TitleTests {
 		Assert.Null (GameObject.Find (Shop));
 	}
 
-	[Fact]	// job 9
+	[Fact]
 	public void NewGameSkipsToTheOpeningAndSaveLoadContinuesTheSlot () {
 		Title ();
 		GameData.Instance.IsPurchaseAds = true;
@@ -237,7 +237,7 @@ public class TitleTests {
 		Assert.True (Play.Find (Shop + "/Shop").activeSelf);
 	}
 
-	[Fact]	// job 10
+	[Fact]
 	public void StartUpSplashOpensTheGameSceneInTopMode () {
 		Play.Boot ("Top");
 		Assert.NotNull (GameObject.Find ("UICanvas/Splash"));
