@@ -791,7 +791,7 @@ public class EventManager : MonoBehaviour
 		CharaRight.SetActive(false);
 		ItemObj.SetActive(false);
 
-		string[] prams =  ((object)allPram).ToString().Split(',');
+		string[] prams =  allPram.Split(',');
 		var param = new System.Collections.Generic.List<string>();
 		param.AddRange(prams);
 
@@ -936,7 +936,7 @@ public class EventManager : MonoBehaviour
 		}
 
 		//配列、リスト化
-		string[] prefabs =  ((object)changePrefabs).ToString().Split(',');
+		string[] prefabs =  changePrefabs.Split(',');
 		var prefabList = new System.Collections.Generic.List<string>();
 		prefabList.AddRange(prefabs);
 
@@ -1238,7 +1238,7 @@ public class EventManager : MonoBehaviour
 				Destroy (GameObject.Find(prefabName).gameObject);
 			}
 		} else {
-			Debug.Log(string.Empty+path+"/"+prefabName);
+			Debug.Log(path+"/"+prefabName);
 			if (null != GameObject.Find(path+"/"+prefabName)) {
 				Destroy (GameObject.Find(path+"/"+prefabName));
 			}
@@ -1289,11 +1289,11 @@ public class EventManager : MonoBehaviour
 	/// <param name="strEventNo">Str event no.</param>
 	private void JumpEvent(string eventName, string strEventNo)
 	{
-		int ednNum = 0;
-		if (int.TryParse (strEventNo, out ednNum)) {
+		int eventNoNum = 0;
+		if (int.TryParse (strEventNo, out eventNoNum)) {
 			Debug.Log ("JumpEvent");
 			SetEvent (eventName);
-			eventNo = ednNum;
+			eventNo = eventNoNum;
 			StartEvent ();
 		} else {
 			Debug.LogError("JumpEvent の値が変: EVENT:"+eventKey +" NO:"+eventNo);
@@ -1573,7 +1573,7 @@ public class EventManager : MonoBehaviour
 		}
 
 		//配列、リスト化
-		string[] prefabs =  ((object)allPrefab).ToString().Split(',');
+		string[] prefabs =  allPrefab.Split(',');
 		var prefabList = new System.Collections.Generic.List<string>();
 		prefabList.AddRange(prefabs);
 
