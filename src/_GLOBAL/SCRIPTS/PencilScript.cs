@@ -26,17 +26,17 @@ public class PencilScript : MonoBehaviour {
 			return;
 		}
 		//ドラックでは操作不可
-		Vector3 z = Vector3.zero;
+		Vector3 dir = Vector3.zero;
 
-		z.x = Input.acceleration.x;
+		dir.x = Input.acceleration.x;
 
-		if (z.sqrMagnitude > 1)
+		if (dir.sqrMagnitude > 1)
 
-			z.Normalize();
+			dir.Normalize();
 
-		z *= Time.deltaTime;
+		dir *= Time.deltaTime;
 
-		transform.Translate(z * speed);
+		transform.Translate(dir * speed);
 		//X座標リセット
 		if(startPosX < this.transform.position.x){
 			this.transform.SetPosition(startPosX, startPosY);

@@ -76,9 +76,9 @@ public class SelectStageScript : MonoBehaviour {
 
     private void SetFlg()
     {
-		DBGData really_object = Resources.Load<DBGData> ("Xml/Data/DBGData");
+		DBGData dbgDataObj = Resources.Load<DBGData> ("Xml/Data/DBGData");
 
-		foreach( DBGData.Param data in really_object.list )
+		foreach( DBGData.Param data in dbgDataObj.list )
 		{
 			if( GameData.Instance.SceneString.Equals( data.event_key ) ) {
 

@@ -170,13 +170,13 @@ public class WaterQuestionScript : MonoBehaviour {
 	void StartAnimation (int orgCase, int targetCase) {
 		GameObject obj = transform.FindChild (orgCase.ToString ()).gameObject;
 
-		int iLocalAngle = 0;
+		int iLocalPosX = 0;
 		if (10 == targetCase) {
-			iLocalAngle = -263;
+			iLocalPosX = -263;
 		} else if (7 == targetCase) {
-			iLocalAngle = -24;
+			iLocalPosX = -24;
 		} else if (3 == targetCase) {
-			iLocalAngle = 191;
+			iLocalPosX = 191;
 		}
 		playAnim = true;
 
@@ -188,7 +188,7 @@ public class WaterQuestionScript : MonoBehaviour {
 		Vector3 defaultPos = transform.FindChild (orgCase.ToString()).transform.localPosition;
 		
 		var tween = DOTween.Sequence ()
-			.Append(transform.FindChild (orgCase.ToString()).transform.DOLocalMove (new Vector3(iLocalAngle,275,0), 0.2f, true))
+			.Append(transform.FindChild (orgCase.ToString()).transform.DOLocalMove (new Vector3(iLocalPosX,275,0), 0.2f, true))
 			.Append(transform.FindChild (orgCase.ToString()).transform.DOLocalRotateQuaternion (Quaternion.Euler(0,0,-130), 0.2f))
 			.Append(transform.FindChild (orgCase.ToString()).transform.DOLocalRotateQuaternion (Quaternion.Euler(0,0,0), 0.1f).SetDelay(0.3f))
 			.Append(transform.FindChild (orgCase.ToString()).transform.DOLocalMove (defaultPos, 0.2f, true));
