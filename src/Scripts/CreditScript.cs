@@ -153,7 +153,6 @@ public class AchievementRateScript : MonoBehaviour {
 	private void DisplaySNS()
 	{
 		Text2.GetComponent<Image>().DOFade(1.0f,1.0f);
-		Text2.GetComponent<Image>().DOFade(1.0f,1.0f);
 		transform.FindChild("Twitter").GetComponent<Image>().DOFade(1.0f,1.0f);
 		transform.FindChild("Line").GetComponent<Image>().DOFade(1.0f,1.0f);
 		if(!GameData.Instance.SceneString.Equals("SCENE_STAFF_ROOM_BAT_END"))

@@ -305,7 +305,6 @@ public class ItemScript : MonoBehaviour
 		Transform itemContentsTransform = ItemDetailObj.transform.FindChild("ItemContents");
 
 		itemContentsTransform.SetLocalScale ( 0f, 0f);
-		itemContentsTransform.SetLocalScale (0f, 0f);
 
 		ItemDetailObj.SetActive(true);
 
@@ -334,7 +333,6 @@ public class ItemScript : MonoBehaviour
 		Transform itemContentsTransform = MatchDetailObj.transform.FindChild("After/ItemContents");
 
 		itemContentsTransform.SetLocalScale ( 0f, 0f);
-		itemContentsTransform.SetLocalScale(0f, 0f);
 
 
 		MatchDetailObj.transform.FindChild("After/ItemContents/Text").GetComponent<Text>().enabled = true;
@@ -375,7 +373,7 @@ public class ItemScript : MonoBehaviour
 			// matchKeyから本当にマッチさせるべきkeyを見つかり出す
 			// json上は複数のマッチが起きるようにしてあるため配列で格納する
 			string matchKeyString = GameData.Instance.GetMatchItemKey(matchItem);
-			string[] matchKeyAry = matchKeyString.ToString().Split(',');
+			string[] matchKeyAry = matchKeyString.Split(',');
 			List<string> matchList = new List<string>();
 			matchList.AddRange(matchKeyAry);
 			

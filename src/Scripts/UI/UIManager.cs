@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using UniRx;
 
 public class UIManager : MonoBehaviour {
-	public UIManager(){}
 	private string BtnItem 		= "ItemPop";
 	private string BtnArchive 	= "ArchivePop";
 	private string BtnConfig 	= "ConfigPop";
