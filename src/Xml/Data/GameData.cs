@@ -496,25 +496,25 @@ public class GameData : MonoBehaviour {
 		SceneString = "SCENE_SCHOOL_ROAD_1DAY";
 		InitFlgData();
 		InitItemData();
-		InitAchievementData();
+		InitArchiveData();
 
 		//クイズの答え消す
 		PictureTouchCount  = 0;
 		SculptureTouchCount  = 0;
-		List<string> keyList0 = new List<string> (savedata.pictureDic.Keys);
-		foreach (string keyName in keyList0) {
+		List<string> pictureKeyList = new List<string> (savedata.pictureDic.Keys);
+		foreach (string keyName in pictureKeyList) {
 			savedata.pictureDic [keyName] = string.Empty;
 		}
 
 		//詳細を見たかどうか
-		List<string> keyList1 = new List<string> (savedata.readFileDic.Keys);
-		foreach (string keyName in keyList1) {
+		List<string> readFileKeyList = new List<string> (savedata.readFileDic.Keys);
+		foreach (string keyName in readFileKeyList) {
 			savedata.readFileDic [keyName] = false;
 		}
 
 		//本棚
-		List<string> keyList2 = new List<string> (savedata.bookShelfDic.Keys);
-		foreach (string keyName in keyList2) {
+		List<string> bookShelfKeyList = new List<string> (savedata.bookShelfDic.Keys);
+		foreach (string keyName in bookShelfKeyList) {
 			savedata.bookShelfDic [keyName] = string.Empty;
 		}
 	}
@@ -544,7 +544,7 @@ public class GameData : MonoBehaviour {
 	}
 	//アーカイブデータの初期化
 
-	public void InitAchievementData(){
+	public void InitArchiveData(){
 	List<string> keyList = new List<string> (savedata.hasArchiveDic.Keys);
 		foreach (string keyName in keyList) {
 			savedata.hasArchiveDic [keyName] = keyName.Equals("file_return_warehouse_memo") || keyName.Equals("file_ghoulian_1");	// 最初から持っている資料は残す
@@ -902,7 +902,7 @@ public class GameData : MonoBehaviour {
 	/// <param name="picture">Picture.</param>
 	public void SetPictureDic(string no, string picture){
 		if(savedata.pictureDic.ContainsKey(no)){
-			savedata.pictureDic[no.ToString()] = picture;
+			savedata.pictureDic[no] = picture;
 			dataManager.SaveData(false);
 		}
 	}
