@@ -22,7 +22,7 @@ public class AchievementRateScript : MonoBehaviour {
 		GameObject.Find("GameData").GetComponent<AdfrikunScript>().UndisplayNative();
 
 		//フェード
-		GameObject fade = (GameObject)Instantiate( Resources.Load("Prefabs/Common/PREFAB_FADE_IN") as GameObject , Vector3.zero,Quaternion.identity );
+		GameObject fade = Instantiate( Resources.Load("Prefabs/Common/PREFAB_FADE_IN") as GameObject , Vector3.zero,Quaternion.identity );
 		fade.name = "PREFAB_FADE_IN";
 		fade.transform.SetParent(GameObject.Find("SpecialCanvas").transform,false);
 		//タイトル表示
@@ -189,7 +189,7 @@ public class AchievementRateScript : MonoBehaviour {
 		int displayCount = 0;
 		foreach( int i in dic.Keys )
 		{
-			GameObject item = (GameObject)Instantiate( Resources.Load("Prefabs/Common/PREFAB_GHOST_ICON") as GameObject , Vector3.zero,Quaternion.identity );
+			GameObject item = Instantiate( Resources.Load("Prefabs/Common/PREFAB_GHOST_ICON") as GameObject , Vector3.zero,Quaternion.identity );
 			item.transform.SetParent( transform.FindChild("Ghost"),false );
 			SetAtlasSprite.SetSprite(item,"UI/TitileAtlas","icon_achieve_"+i.ToString("00"));
 			item.GetComponent<Image>().DOFade(1.0f,1.0f);
@@ -220,7 +220,7 @@ public class AchievementRateScript : MonoBehaviour {
 	{
 		SoundManager.Instance.PlaySE(define.SoundOpenMenu,1.0f);	//セレクトーン
 		//touchBlock生成
-		GameObject touch = (GameObject)Instantiate( Resources.Load("Prefabs/Common/DUMMY") as GameObject , Vector3.zero,Quaternion.identity );
+		GameObject touch = Instantiate( Resources.Load("Prefabs/Common/DUMMY") as GameObject , Vector3.zero,Quaternion.identity );
 		touch.transform.SetParent( GameObject.Find("SpecialCanvas").transform,false );
 		//タイトルへ移動
 		if(GameData.Instance.SceneString.Equals("SCENE_STAFF_ROOM_BAT_END"))
@@ -250,7 +250,7 @@ public class AchievementRateScript : MonoBehaviour {
 			//2　セーブ文字列破棄
 			GameData.Instance.SetItem = string.Empty;
 			//3　フェードアウト
-			GameObject fade = (GameObject)Instantiate( Resources.Load("Prefabs/Common/PREFAB_FADE_OUT") as GameObject , Vector3.zero,Quaternion.identity );
+			GameObject fade = Instantiate( Resources.Load("Prefabs/Common/PREFAB_FADE_OUT") as GameObject , Vector3.zero,Quaternion.identity );
 			fade.name = "FADE_OUT";
 			fade.transform.SetParent(GameObject.Find("SpecialCanvas").transform,false);
 			//4　TOPシーンへ移動

@@ -80,7 +80,7 @@ public class EvaluationParentScript : MonoBehaviour
         {
             var prefab = Instantiate(Resources.Load<GameObject>("Prefabs/ED/PREFAB_REVIEW_MAIL"),
                                       Vector3.zero,
-                                      Quaternion.identity) as GameObject;
+                                      Quaternion.identity);
             prefab.name = "PREFAB_REVIEW_MAIL";
             prefab.transform.SetParent(GameObject.Find("UICanvas").transform, false);
         }
@@ -88,7 +88,7 @@ public class EvaluationParentScript : MonoBehaviour
         {
             var prefab = Instantiate(Resources.Load<GameObject>("Prefabs/ED/PREFAB_REVIEW_STORE"),
                                       Vector3.zero,
-                                      Quaternion.identity) as GameObject;
+                                      Quaternion.identity);
             prefab.name = "PREFAB_REVIEW_STORE";
             prefab.transform.SetParent(GameObject.Find("UICanvas").transform, false);
         }

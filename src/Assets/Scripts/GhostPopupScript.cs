@@ -27,7 +27,7 @@ public class GhostPopupScript : MonoBehaviour
 
         var prefab = Instantiate(Resources.Load<GameObject>("Prefabs/Common/DUMMY"),
                                   Vector3.zero,
-                                  Quaternion.identity) as GameObject;
+                                  Quaternion.identity);
         prefab.name = "DUMMY";
         prefab.transform.SetParent(this.transform, false);
 

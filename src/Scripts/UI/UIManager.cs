@@ -124,7 +124,7 @@ public class UIManager : MonoBehaviour {
 		}
 
 		//Popup生成
-		GameObject obj = (GameObject)Instantiate( Resources.Load("Prefabs/UI/ItemPop") as GameObject , Vector3.zero,Quaternion.identity );
+		GameObject obj = Instantiate( Resources.Load("Prefabs/UI/ItemPop") as GameObject , Vector3.zero,Quaternion.identity );
 		obj.transform.SetParent(transform,false);
 		obj.name = BtnItem;
 		obj.transform.SetSiblingIndex(displayIndex);
@@ -144,7 +144,7 @@ public class UIManager : MonoBehaviour {
 			return;
 		}
 		//Popup生成
-		GameObject obj = (GameObject)Instantiate( Resources.Load("Prefabs/UI/ArchivePop") as GameObject , Vector3.zero,Quaternion.identity );
+		GameObject obj = Instantiate( Resources.Load("Prefabs/UI/ArchivePop") as GameObject , Vector3.zero,Quaternion.identity );
 		obj.transform.SetParent(transform,false);
 		obj.name = BtnArchive;
 		obj.transform.SetSiblingIndex(displayIndex);
@@ -164,7 +164,7 @@ public class UIManager : MonoBehaviour {
 			return;
 		}
 		//Popup生成
-		GameObject obj = (GameObject)Instantiate( Resources.Load("Prefabs/UI/ConfigPop") as GameObject , Vector3.zero,Quaternion.identity );
+		GameObject obj = Instantiate( Resources.Load("Prefabs/UI/ConfigPop") as GameObject , Vector3.zero,Quaternion.identity );
 		obj.transform.SetParent(transform,false);
 		obj.name = BtnConfig;
 		obj.transform.SetSiblingIndex(displayIndex);
@@ -184,7 +184,7 @@ public class UIManager : MonoBehaviour {
 			return;
 		}
 		//Popup生成
-		GameObject obj = (GameObject)Instantiate( Resources.Load("Prefabs/UI/HintPop") as GameObject , Vector3.zero,Quaternion.identity );
+		GameObject obj = Instantiate( Resources.Load("Prefabs/UI/HintPop") as GameObject , Vector3.zero,Quaternion.identity );
 		obj.transform.SetParent(transform,false);
 		obj.name = BtnHint;
 		obj.transform.SetSiblingIndex(displayIndex);
@@ -193,7 +193,7 @@ public class UIManager : MonoBehaviour {
 	public void DisplayShop()
 	{
 		//Popup生成
-		GameObject obj = (GameObject)Instantiate( Resources.Load("Prefabs/UI/HintPop") as GameObject , Vector3.zero,Quaternion.identity );
+		GameObject obj = Instantiate( Resources.Load("Prefabs/UI/HintPop") as GameObject , Vector3.zero,Quaternion.identity );
 		obj.transform.SetParent(transform,false);
 		obj.name = BtnHint;
 		obj.transform.SetSiblingIndex(displayIndex);
@@ -214,7 +214,7 @@ public class UIManager : MonoBehaviour {
 			return;
 		}
 		//Popup生成
-		GameObject obj = (GameObject)Instantiate( Resources.Load("Prefabs/UI/MapPop") as GameObject , Vector3.zero,Quaternion.identity );
+		GameObject obj = Instantiate( Resources.Load("Prefabs/UI/MapPop") as GameObject , Vector3.zero,Quaternion.identity );
 		obj.transform.SetParent(transform,false);
 		obj.name = BtnMap;
 		obj.transform.SetSiblingIndex(displayIndex);

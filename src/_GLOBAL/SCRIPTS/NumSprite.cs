@@ -75,7 +75,7 @@ public class NumSprite : MonoBehaviour {
 			}
 			numSpriteGird =  new GameObject[strVal.Length];
 			for (int i = 0; i < numSpriteGird.Length; i++) {
-				numSpriteGird[i] = Instantiate (showSprite, Vector3.zero, Quaternion.identity) as GameObject;
+				numSpriteGird[i] = Instantiate (showSprite, Vector3.zero, Quaternion.identity);
 				numSpriteGird[i].GetComponent<Image>().sprite = dicSprite[str[i]];
 				numSpriteGird[i].transform.SetParent(ParentObj.transform, false);
 				numSpriteGird[i].transform.SetLocalPosition( posX - (i * width) , posY );	
@@ -98,7 +98,7 @@ public class NumSprite : MonoBehaviour {
 			}
 			numSpriteGird =  new GameObject[strShowValue.Length];
 			for (int i = 0; i < numSpriteGird.Length; i++) {
-				numSpriteGird[i] = Instantiate (showSprite, Vector3.zero, Quaternion.identity) as GameObject;
+				numSpriteGird[i] = Instantiate (showSprite, Vector3.zero, Quaternion.identity);
 				numSpriteGird[i].GetComponent<Image>().sprite = dicSprite[str[i]];
 				numSpriteGird[i].transform.SetParent(ParentObj.transform, false);
 				numSpriteGird[i].transform.SetLocalPosition( posX - (i * width) , posY );	

@@ -38,9 +38,9 @@ public class HintScript : MonoBehaviour {
 		string publicKey = AndroidNativeSettings.Instance.base64EncodedPublicKey;
 		AndroidInAppPurchaseManager.Instance.LoadStore(publicKey);
 		if (GameData.Instance.IsDisplayAds == true) {
-			(Ads.GetComponent<Button>() as Button).interactable = true;
+			Ads.GetComponent<Button>().interactable = true;
 		} else {
-			(Ads.GetComponent<Button>() as Button).interactable = false;
+			Ads.GetComponent<Button>().interactable = false;
 		}
 	}
 
@@ -64,7 +64,7 @@ public class HintScript : MonoBehaviour {
 
 	public void OnMovie() {
 		GameObject.Find("GAv3").GetComponent<AnalyticsManager>().SendAdsPlay("Hint");
-		(Ads.GetComponent<Button>() as Button).interactable = false;
+		Ads.GetComponent<Button>().interactable = false;
 		GameObject.Find("GameData").GetComponent<AdfrikunScript>().OnMovieBtn();
 	}
 

@@ -75,7 +75,7 @@ public class EventManager : MonoBehaviour
 		}
 
 		// フェードイン演出
-		GameObject fadeIn = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FADE_IN"), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject fadeIn = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FADE_IN"), Vector3.zero, Quaternion.identity);
 		fadeIn.name = "PREFAB_FADE_IN";
 		fadeIn.transform.SetParent(GameObject.Find("SpecialCanvas").transform,false);
 
@@ -1151,10 +1151,10 @@ public class EventManager : MonoBehaviour
 		GameObject obj = null;
 		if (null != Resources.Load<GameObject>("Prefabs/" + placeKey + "/" + prefabName)) {
 			GameObject origin = Resources.Load<GameObject>("Prefabs/" + placeKey + "/" + prefabName);
-			obj = Instantiate (origin, origin.transform.position, origin.transform.rotation) as GameObject;
+			obj = Instantiate (origin, origin.transform.position, origin.transform.rotation);
 		} else if (null != Resources.Load<GameObject>("Prefabs/Common/" + prefabName)) {
 			GameObject origin = Resources.Load<GameObject>("Prefabs/Common/" + prefabName);
-			obj = Instantiate (origin, origin.transform.position, origin.transform.rotation) as GameObject;
+			obj = Instantiate (origin, origin.transform.position, origin.transform.rotation);
 		} else {
 			Debug.LogError("作成するプレハブがありません:Prefabs/" + placeKey + "/" + prefabName+" EVENT:"+eventKey +" NO:"+eventNo);
 			AdvanceEvent ();
@@ -1502,9 +1502,9 @@ public class EventManager : MonoBehaviour
 	{		
 		GameObject fadeOut = null;
 		if (color.Equals ("white")) {
-			fadeOut = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FADE_OUT_WAHITE"), Vector3.zero, Quaternion.identity) as GameObject;
+			fadeOut = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FADE_OUT_WAHITE"), Vector3.zero, Quaternion.identity);
 		} else {
-			fadeOut = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FADE_OUT"), Vector3.zero, Quaternion.identity) as GameObject;
+			fadeOut = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FADE_OUT"), Vector3.zero, Quaternion.identity);
 		}
 		fadeOut.name = "FADE_OUT";
 		fadeOut.transform.SetParent(GameObject.Find ("SpecialCanvas").transform,false);
@@ -1521,7 +1521,7 @@ public class EventManager : MonoBehaviour
 		if(int.TryParse(strIndex,out index)){
 		}
 
-		GameObject fade = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FADE_IN_OUT"), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject fade = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FADE_IN_OUT"), Vector3.zero, Quaternion.identity);
 		fade.name = "PREFAB_FADE_IN_OUT";
 		fade.transform.SetParent(GameObject.Find ("SpecialCanvas").transform,false);
 		if (0 != index) {
@@ -1536,7 +1536,7 @@ public class EventManager : MonoBehaviour
 	/// <param name="color">Color.</param>
 	private void FadeIn(string color)
 	{		
-		GameObject fadeIn = Instantiate (Resources.Load<GameObject> (color.Equals ("white") ? "Prefabs/Common/PREFAB_FADE_IN_WHITE" : "Prefabs/Common/PREFAB_FADE_IN"), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject fadeIn = Instantiate (Resources.Load<GameObject> (color.Equals ("white") ? "Prefabs/Common/PREFAB_FADE_IN_WHITE" : "Prefabs/Common/PREFAB_FADE_IN"), Vector3.zero, Quaternion.identity);
 		fadeIn.name = "FADE_IN";
 		fadeIn.transform.SetParent(GameObject.Find ("SpecialCanvas").transform,false);
 		AdvanceEvent ();
@@ -1765,7 +1765,7 @@ public class EventManager : MonoBehaviour
 	{
 		TouchMsgObj.SetActive (false);
 		EventCanvas.gameObject.BroadcastMessage("DestoryPrefab",SendMessageOptions.DontRequireReceiver);
-		GameObject endingObj = Instantiate (Resources.Load<GameObject> ("Prefabs/ED/PREFAB_ENDING"), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject endingObj = Instantiate (Resources.Load<GameObject> ("Prefabs/ED/PREFAB_ENDING"), Vector3.zero, Quaternion.identity);
 		endingObj.name = "PREFAB_ENDING";
 		endingObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);
 	}
@@ -1814,7 +1814,7 @@ public class EventManager : MonoBehaviour
 	{
 		GameData.Instance.SetEventFlg ("FLG_COMMON_FALL_DOLL");
 		MsgObj.SetActive (false);
-		GameObject dollObj = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FALL_DOLL"), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject dollObj = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_FALL_DOLL"), Vector3.zero, Quaternion.identity);
 		dollObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);
 		dollObj.name = "PREFAB_FALL_DOLL";
 	}
@@ -1880,7 +1880,7 @@ public class EventManager : MonoBehaviour
 	private void StartChildFaceEvent()
 	{
 		GameData.Instance.SetEventFlg ("FLG_COMMON_CHILD");
-		GameObject childObj = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_CHILD"), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject childObj = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_CHILD"), Vector3.zero, Quaternion.identity);
 		childObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);
 		childObj.name = "PREFAB_CHILD";
 	}
@@ -1891,7 +1891,7 @@ public class EventManager : MonoBehaviour
 	private void StartTellEvent()
 	{
 		GameData.Instance.SetEventFlg ("FLG_COMMON_TELL");
-		GameObject tellObj = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_TELL"), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject tellObj = Instantiate (Resources.Load<GameObject> ("Prefabs/Common/PREFAB_TELL"), Vector3.zero, Quaternion.identity);
 		tellObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);
 		tellObj.name = "PREFAB_TELL";
 		GameData.Instance.CanTouchFlg = false;

@@ -112,13 +112,13 @@ public class EndingScript : MonoBehaviour {
 	public void OnTitle() {
 		SoundManager.Instance.PlaySE(define.SoundOpenMenu);
 		// create fade
-		GameObject fadeObj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/PREFAB_FADE_OUT") ,Vector3.zero,Quaternion.identity) as GameObject;
+		GameObject fadeObj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/PREFAB_FADE_OUT") ,Vector3.zero,Quaternion.identity);
 		fadeObj.name = "FADE_OUT";
 		fadeObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);
 		// process
 		Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ => {
 			// create share button
-			GameObject shareBtnObj = Instantiate(Resources.Load<GameObject>("Prefabs/ED/PREFAB_END_SHERE") ,Vector3.zero,Quaternion.identity) as GameObject;
+			GameObject shareBtnObj = Instantiate(Resources.Load<GameObject>("Prefabs/ED/PREFAB_END_SHERE") ,Vector3.zero,Quaternion.identity);
 			shareBtnObj.name = "PREFAB_END_SHARE";
 			shareBtnObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);
 			shareBtnObj.GetComponent<SNSScript>().SetPoint(this.achievementPoint);		// set achievement point
@@ -132,7 +132,7 @@ public class EndingScript : MonoBehaviour {
 	public void OnDiagnosis() {
 		SoundManager.Instance.PlaySE(define.SoundOpenMenu);
 		// create diagnosis popup
-		GameObject diagnosisObj = Instantiate(Resources.Load<GameObject>("Prefabs/ED/PREFAB_DIAGNOSIS_POP") ,Vector3.zero,Quaternion.identity) as GameObject;
+		GameObject diagnosisObj = Instantiate(Resources.Load<GameObject>("Prefabs/ED/PREFAB_DIAGNOSIS_POP") ,Vector3.zero,Quaternion.identity);
 		diagnosisObj.name = "PREFAB_DIAGNOSIS_POP";
 		diagnosisObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);
 	}

@@ -112,12 +112,12 @@ public class ConfigScript : MonoBehaviour {
 			SoundManager.Instance.PlaySE(define.SoundOpenMenu);
 
 			// create dummy
-			GameObject dummyObj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/DUMMY") ,Vector3.zero,Quaternion.identity) as GameObject;
+			GameObject dummyObj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/DUMMY") ,Vector3.zero,Quaternion.identity);
 			dummyObj.name = "DUMMY";
 			dummyObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);
 
 			// fade process
-			GameObject fadeObj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/PREFAB_FADE_OUT") ,Vector3.zero,Quaternion.identity) as GameObject;
+			GameObject fadeObj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/PREFAB_FADE_OUT") ,Vector3.zero,Quaternion.identity);
 			fadeObj.name = "FADE_OUT";
 			fadeObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);
 			Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ =>{

@@ -21,7 +21,7 @@ public class PCPuzzleScript : MonoBehaviour {
 			if(GameObject.Find("Manager").GetComponent<EventManager>().SetEvent("EVENT_PC_PUZZLE_CLEAR")){
 				GameData.Instance.SetEventFlg("FLG_HORROR_PC_ROOM_GHOST");	
 				SoundManager.Instance.StopBGM();
-				var GhostObj = Instantiate(Resources.Load("Prefabs/PCRoom/PREFAB_PC_GHOST" ) as GameObject, Vector3.zero, Quaternion.identity) as GameObject;
+				var GhostObj = Instantiate(Resources.Load("Prefabs/PCRoom/PREFAB_PC_GHOST" ) as GameObject, Vector3.zero, Quaternion.identity);
 				GhostObj.name = "PREFAB_PC_GHOST";
 				GhostObj.transform.SetParent(GameObject.Find("EventCanvas").transform, false);
 				//イベント呼び出し

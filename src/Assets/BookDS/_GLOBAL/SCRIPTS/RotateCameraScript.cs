@@ -58,7 +58,7 @@ public class RotateCameraScript : MonoBehaviour {
 				GameData.Instance.SetEventFlg("FLG_COMMON_HAND");
 				if (Random.Range (0.0f, 1.0f) < 0.2f) {
 					isGhost = true;
-					var obj = Instantiate (Resources.Load ("Prefabs/Common/PREFAB_HAND") as GameObject, Vector3.zero, Quaternion.identity) as GameObject;
+					var obj = Instantiate (Resources.Load ("Prefabs/Common/PREFAB_HAND") as GameObject, Vector3.zero, Quaternion.identity);
 					obj.transform.SetParent (GameObject.Find ("UICanvas").transform, false);
 					obj.name = "PREFAB_HAND";
 				}
@@ -67,7 +67,7 @@ public class RotateCameraScript : MonoBehaviour {
 				GameData.Instance.SetEventFlg("FLG_COMMON_HAND");
 				if (Random.Range (0.0f, 1.0f) < 0.2f) {
 					isGhost = true;
-					var obj = Instantiate (Resources.Load ("Prefabs/Common/PREFAB_HAND") as GameObject, Vector3.zero, Quaternion.identity) as GameObject;
+					var obj = Instantiate (Resources.Load ("Prefabs/Common/PREFAB_HAND") as GameObject, Vector3.zero, Quaternion.identity);
 					obj.transform.SetParent (GameObject.Find ("UICanvas").transform, false);
 					obj.name = "PREFAB_HAND";
 					obj.transform.SetEulerAnglesY (180f);
