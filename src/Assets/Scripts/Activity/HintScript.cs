@@ -46,8 +46,7 @@ public class HintScript : MonoBehaviour {
 
 	public void OnMail() {
 		//メール起動
-		string ua = "Other";
-		ua = "Android";
+		string ua = "Android";
 		string body = "\n\n\n\n\n\n\n\n\n\n\n\n"
 			+ "※下記はユーザー様の情報を確認する為に利用しております。\n"
 			+ "絶対に変更しないで下さい。\n"
@@ -105,13 +104,13 @@ public class HintScript : MonoBehaviour {
 						continue;
 					}
 				}
-				int count;
-				if(Int32.TryParse(key, out count)) {
-					if (63 == count) {
+				int hintNo;
+				if(Int32.TryParse(key, out hintNo)) {
+					if (63 == hintNo) {
 						if (!GameData.Instance.GetBestEndFlg()) {
 							continue;
 						}
-					} else if (50 <= count && GameData.Instance.ClearCount < 1) {
+					} else if (50 <= hintNo && GameData.Instance.ClearCount < 1) {
 						continue;
 					}
 				}
@@ -255,7 +254,7 @@ public class HintScript : MonoBehaviour {
 	private void CreateNotAdPop() {
 		GameObject prefab = Instantiate(Resources.Load("Prefabs/UI/NotAdPurchasePop"), Vector3.zero, Quaternion.identity) as GameObject;
 		prefab.name = "NotAdPurchasePop";
-		prefab.transform.SetParent(transform.transform, false);
+		prefab.transform.SetParent(transform, false);
 	}
 
 	public void OnPurchase(int no) {

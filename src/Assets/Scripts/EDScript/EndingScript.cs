@@ -23,8 +23,7 @@ public class EndingScript : MonoBehaviour {
 		GameData.Instance.ClearCount++;		// count up
 		GameObject.Find("GAv3").GetComponent<AnalyticsManager>().SendGameClear(); 
 		// clear during daytime hours
-		DateTime dateTime = DateTime.Now;
-		int hour = dateTime.Hour;
+		int hour = DateTime.Now.Hour;
 		if (9 <= hour && hour < 17) GameObject.Find("GameData").GetComponent<AchievementManager>().UnLockAchievement("20");
 		this.SetAchievement(this.achievementPoint);			// set achievement
 	}
@@ -72,8 +71,7 @@ public class EndingScript : MonoBehaviour {
 			if (GameData.Instance.GetEventFlg(achievementDic[key].flgName)) {
 				GameObject.Find("GAv3").GetComponent<AnalyticsManager>().SendAchievement(key);
 				try {
-					int pointBuf = int.Parse(achievementDic[key].point);
-					point += pointBuf;
+					point += int.Parse(achievementDic[key].point);
 				} catch (Exception) {
 				} 
 			} else {

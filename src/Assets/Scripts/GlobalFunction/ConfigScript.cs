@@ -138,7 +138,7 @@ public class ConfigScript : MonoBehaviour {
 	/// </summary>
 	public void OnClose() {
 
-		if ("Title" == UnityEngine.SceneManagement.SceneManager.GetActiveScene().name) {
+		if (define.SceneNameTop == UnityEngine.SceneManagement.SceneManager.GetActiveScene().name) {
 			// close
 			SoundManager.Instance.PlaySE(define.SoundMenuCommon);
 			Destroy(this.gameObject);
@@ -169,7 +169,7 @@ public class ConfigScript : MonoBehaviour {
 	private void DisplayTopBtnAnimation() {
 		// set initially position
 		this.TopObj.transform.SetLocalPositionX(360);
-		if ("Title" != UnityEngine.SceneManagement.SceneManager.GetActiveScene().name) this.TopObj.transform.DOLocalMoveX(0,0.2f);
+		if (define.SceneNameTop != UnityEngine.SceneManagement.SceneManager.GetActiveScene().name) this.TopObj.transform.DOLocalMoveX(0,0.2f);
 	}
 
 	/// <summary>
