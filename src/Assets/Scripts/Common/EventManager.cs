@@ -798,7 +798,7 @@ public class EventManager : MonoBehaviour
 		//プレハブ削除
 		if (param.Contains ("isNotEndPrefab")) {
 		} else {
-			EventCanvas.gameObject.BroadcastMessage("DestoryPrefab",SendMessageOptions.DontRequireReceiver);
+			EventCanvas.BroadcastMessage("DestoryPrefab",SendMessageOptions.DontRequireReceiver);
 		}
 
 		//背景のEventCanvasを消す
@@ -1235,7 +1235,7 @@ public class EventManager : MonoBehaviour
 			}
 		}else if(path.Equals("first")){
 			if (null != GameObject.Find(prefabName)) {
-				Destroy (GameObject.Find(prefabName).gameObject);
+				Destroy (GameObject.Find(prefabName));
 			}
 		} else {
 			Debug.Log(path+"/"+prefabName);
@@ -1764,7 +1764,7 @@ public class EventManager : MonoBehaviour
 	private void Ending()
 	{
 		TouchMsgObj.SetActive (false);
-		EventCanvas.gameObject.BroadcastMessage("DestoryPrefab",SendMessageOptions.DontRequireReceiver);
+		EventCanvas.BroadcastMessage("DestoryPrefab",SendMessageOptions.DontRequireReceiver);
 		GameObject endingObj = Instantiate (Resources.Load<GameObject> ("Prefabs/ED/PREFAB_ENDING"), Vector3.zero, Quaternion.identity);
 		endingObj.name = "PREFAB_ENDING";
 		endingObj.transform.SetParent(GameObject.Find("UICanvas").transform,false);

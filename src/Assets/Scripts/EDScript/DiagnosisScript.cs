@@ -6,11 +6,11 @@ public class DiagnosisScript : MonoBehaviour {
 	#region Unity Method
 
 	void Start () {
-		int flgType = this.CalculateType();
+		int type = this.CalculateType();
 		// send type
-		this.GetComponent<SNSScript>().SetDignosisType(flgType.ToString(),this.GetTypeTitle(flgType));
-		this.transform.FindChild("Title").GetComponent<Text>().text = this.GetTypeTitle(flgType);
-		this.transform.FindChild("Contents").GetComponent<Text>().text = this.GetTypeContents(flgType);
+		this.GetComponent<SNSScript>().SetDignosisType(type.ToString(),this.GetTypeTitle(type));
+		this.transform.FindChild("Title").GetComponent<Text>().text = this.GetTypeTitle(type);
+		this.transform.FindChild("Contents").GetComponent<Text>().text = this.GetTypeContents(type);
 	}
 
 	#endregion
