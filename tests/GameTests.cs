@@ -1,4 +1,4 @@
-// Jobs 11-20: the game scene (Black) as EventManager, UIManager and the popups join it.
+// The game scene (Black) as EventManager, UIManager and the popups join it.
 using System;
 using System.Collections;
 using System.Linq;
@@ -346,7 +346,7 @@ public class GameTests {
 		Assert.True (Play.Has ("ad: native hide"));
 	}
 
-	[Fact]	// rule: releasing the last hint unlocks achievement 17
+	[Fact]	// releasing the last hint unlocks achievement 17
 	public void ReleasingTheLastHintUnlocksItsAchievement () {
 		Play.At ("SCENE_SCHOOL_ROAD_1DAY", "FLG_FIRST_DAY_INTRO_STORY");
 		foreach (string no in Data.GetHintDic ().Keys) if (no != "1") Data.SetHintRelease (no);

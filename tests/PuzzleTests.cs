@@ -1,4 +1,4 @@
-// Jobs 21-29: puzzles, long presses/drags/tilt, the last game, horror, endings, picture frame,
+// Puzzles, long presses/drags/tilt, the last game, horror, endings, picture frame,
 // analytics and the save — each opened the way the player opens it (tap, button, drag, press, tilt).
 using System.Collections.Generic;
 using System.IO;
@@ -31,7 +31,7 @@ public class PuzzleTests {
 	}
 
 
-	// ---- 21 dial locks and the PC password ----
+	// ---- dial locks and the PC password ----
 
 	[Fact]
 	public void DialLocksOpenAt835And409OnlyAtTheRightCode () {
@@ -68,7 +68,7 @@ public class PuzzleTests {
 		Assert.False (Play.Shown (pc));
 	}
 
-	// ---- 22 water jugs, colour memory, pipe puzzle, candy skip ----
+	// ---- water jugs, colour memory, pipe puzzle, candy skip ----
 
 	[Fact]
 	public void WaterJugsMeasureFiveLitresAndPickingTheSameJugTwiceIsHarmless () {
@@ -160,7 +160,7 @@ public class PuzzleTests {
 		Assert.True (Play.Has ("analytics: event Hint/Release/No:" + hint));
 	}
 
-	// ---- 23 long presses, drags and tilt ----
+	// ---- long presses, drags and tilt ----
 
 	[Fact]
 	public void LongPressesTurnOnThePcAndTurnTheSignButAShortPressDoesNot () {
@@ -227,7 +227,7 @@ public class PuzzleTests {
 		Assert.True (Data.GetHasItem ("item_pencil"));
 	}
 
-	// ---- 24 the last game and the bookshelf ----
+	// ---- the last game and the bookshelf ----
 
 	static void LastGame () {
 		Play.At ("SCENE_PC_ROOM_6DAY_INTRO_STORY", "FLG_5DAY_NIGHT_PUZZLE_CLEAR");
@@ -300,7 +300,7 @@ public class PuzzleTests {
 		Assert.Equal ("SCENE_LIBRARY_3DAY_AFTER_SCHOOL_SEACH_END", Data.SceneString);
 	}
 
-	// ---- 25 horror ----
+	// ---- horror ----
 
 	[Fact]
 	public void BusStopPopupCascadesToBlackThenEnds () {
@@ -356,7 +356,7 @@ public class PuzzleTests {
 		Assert.True (Engine.Records.Exists (r => r.StartsWith ("vibrate")));
 	}
 
-	// ---- 26 endings ----
+	// ---- endings ----
 
 	[Fact]
 	public void EndingShowsNameRateHintDiagnosisAndAStarReviewToMailOrStore () {
@@ -419,7 +419,7 @@ public class PuzzleTests {
 		Assert.Equal ("ED1 行方不明の少女", Play.Text ("UICanvas/PREFAB_ENDING/EDName"));
 	}
 
-	// ---- 27 picture frame ----
+	// ---- picture frame ----
 
 	[Fact]
 	public void PictureFrameAsksThenTheRightPictureClearsAndAWrongOneMisses () {
@@ -446,7 +446,7 @@ public class PuzzleTests {
 		Assert.Equal ("item_picture_playroom", Data.GetPictureDic ()["1"]);
 	}
 
-	// ---- 28 analytics, 29 save and resume ----
+	// ---- analytics, save and resume ----
 
 	[Fact]
 	public void AnalyticsHitsForSceneFlagAndAds () {

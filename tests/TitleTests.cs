@@ -42,7 +42,7 @@ public class TitleTests {
 		Assert.NotNull (GameObject.Find ("PanoramaView/ClassRoom"));
 	}
 
-	[Fact]	// rule: a day not cleared is greyed and locked; a day starts fresh with its DBGData items and archives
+	[Fact]	// a day not cleared is greyed and locked; a day starts fresh with its DBGData items and archives
 	public void StageSelectLocksUnclearedDaysAndStartsAFreshGame () {
 		Title ();
 		GameData.Instance.SetDayDic ("3");
@@ -78,7 +78,7 @@ public class TitleTests {
 		Assert.Equal (-132f, Play.Find ("UICanvas/TitileBtn/Continue").transform.localPosition.x);
 	}
 
-	[Fact]	// rule: the ghost book button needs a clear; all 14 ghosts (the 14th counts 9) make 100%
+	[Fact]	// the ghost book button needs a clear; all 14 ghosts (the 14th counts 9) make 100%
 	public void GhostBookNeedsAClearAndAllGhostsMakeAHundredPercent () {
 		Play.Boot ("Title");
 		for (int i = 1; i < 15; i++) GameData.Instance.SetGhostDic (i.ToString ());
@@ -106,7 +106,7 @@ public class TitleTests {
 		Assert.Equal ("Title", SceneManager.GetActiveScene ().name);
 	}
 
-	[Fact]	// rule: BGM off is kept in the save and stops the music; back on replays it
+	[Fact]	// BGM off is kept in the save and stops the music; back on replays it
 	public void BgmToggleIsKeptInTheSaveStopsAndReplaysTheMusic () {
 		string save = Path.Combine (Path.GetTempPath (), "sakura-tests", Guid.NewGuid ().ToString ("N"));
 		Title (save);
@@ -186,7 +186,7 @@ public class TitleTests {
 		Assert.Null (GameObject.Find (Shop));
 	}
 
-	[Fact]	// rule: no user id makes an account on the server first; the no-ad pack restores only when bought
+	[Fact]	// no user id makes an account on the server first; the no-ad pack restores only when bought
 	public void BuyingWithoutAnAccountMakesOneAndTheNoAdPackRestoresOnlyWhenBought () {
 		Title ();
 		Play.Send ("Manager", "DisplayShop");
@@ -227,7 +227,7 @@ public class TitleTests {
 		Assert.False (GameData.Instance.GetHasItem ("item_ruler"));
 	}
 
-	[Fact]	// rule: without the no-ad pack the save popup sends to the shop
+	[Fact]	// without the no-ad pack the save popup sends to the shop
 	public void SaveLoadWithoutTheNoAdPackSendsToTheShop () {
 		Title ();
 		Play.Click ("UICanvas/TitileBtn/Load");
