@@ -1,6 +1,6 @@
 // The example host: Unity's part of starting the game. Loads a scene, steps frames and reads
 // one command a line from standard input (see the commands below), printing what the
-// stand-ins record (sounds, URLs, shares, vibration, analytics, ads, store, server, scenes).
+// stand-ins record (sounds, URLs, shares, vibration, analytics, ads, store, achievements, scenes).
 //   dotnet run --project example [-- SceneName] [--save DIR]     (or SAKURA_SAVE_DIR=DIR)
 using System;
 using System.Collections.Generic;

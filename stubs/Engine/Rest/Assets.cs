@@ -75,8 +75,3 @@ namespace UnityEngine {
 		public static void Vibrate () { Engine.Record ("vibrate", ""); }
 	}
 }
-
-namespace UnityEngine.iOS {
-	// only for the scripts' `using UnityEngine.iOS;`
-	public static class Device { }
-}

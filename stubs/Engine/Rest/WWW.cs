@@ -22,7 +22,7 @@ namespace UnityEngine {
 		public byte[] bytes => data;
 		public string text => Encoding.UTF8.GetString (data);
 
-		public WWW (string url) : this (url, (WWWForm)null) { }
+		public WWW (string url) : this (url, null) { }
 		public WWW (string url, WWWForm form) {
 			this.url = url;
 			if (url.StartsWith ("http://") || url.StartsWith ("https://")) {
